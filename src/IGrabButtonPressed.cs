@@ -1,0 +1,7 @@
+/// <summary>
+/// Single no-argument callback; implementers get no details about the press.
+/// </summary>
+public interface IGrabButtonPressed 
+{
+	void GrabButtonPressed();
+}

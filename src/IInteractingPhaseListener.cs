@@ -1,0 +1,7 @@
+/// <summary>
+/// Parameterless callback; implementers must read any interaction state they need themselves.
+/// </summary>
+public interface IInteractingPhaseListener
+{
+	void InteractingPhase();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Parameterless callback; implementers get no touch position or movement delta.
+/// </summary>
+public interface ITouchMovedListener 
+{
+	void TouchMoved();
+}
