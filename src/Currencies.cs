@@ -5,5 +5,6 @@ public enum Currencies
 {
 	COIN,
 	GEM,
-	PREMIUM
+	PREMIUM,
+	NONE
 }

@@ -19,7 +19,7 @@ public class NotifyController: MonoBehaviour
         // its singleton.
         NotificationButtonManager.Instance.OnNotifyButton += Notify;
 
-        if (button == NotificationButtonManager.NotifyButtons.INBOX)
+        if (button == NotificationButtonManager.NotifyButtons.ANY_NOTIFICATION)
         {
             // Removing before adding keeps exactly one subscription if Start runs again for this
             // object.
@@ -45,7 +45,7 @@ public class NotifyController: MonoBehaviour
 
     void SpecialNotify(NotificationButtonManager.NotifyButtons button, bool visibility)
     {
-        if (button == NotificationButtonManager.NotifyButtons.INBOX)
+        if (button == NotificationButtonManager.NotifyButtons.ANY_NOTIFICATION)
         {
             ChangeVisiblityContent(visibility);
         }

@@ -433,6 +433,10 @@ public class PlayerManager : Singleton<PlayerManager>
 			return;
 		}
 		this.player.collectedToys.Add(itemId);
+		if (this.OnNewToyUnlockedInMachine != null)
+		{
+			this.OnNewToyUnlockedInMachine(player.currentMachine);
+		}
 		AchievementsManager.Instance.TryToGrantAchievement(AchievementType.TOY_COLLECTED, this.player.collectedToys.Count);
 		Toy toy = ToyManager.Instance.GetToy(itemId);
 		if (toy.freeCoins > 0)

@@ -1,0 +1,41 @@
+using System;
+using SimpleAndroidNotifications;
+
+/// <summary>
+/// Hands reminders to the device's notification plugin.
+/// </summary>
+public static class NotificationManager
+{
+	public enum NotificationsType
+	{
+		EGG_TIMER,
+		MACHINE_RESET,
+		RETENTION,
+	}
+
+	private static int lastId;
+
+	public static void CreateLocalNotification(string type, string title, string message, double seconds)
+	{
+		NotificationParams notificationParams = new NotificationParams {
+			Id = ++lastId,
+			Delay = TimeSpan.FromSeconds(seconds),
+			Title = title,
+			Message = message,
+			Ticker = message,
+			SmallIcon = type == NotificationsType.RETENTION.ToString() ? NotificationIcon.Heart : NotificationIcon.Clock,
+			LargeIcon = "app_icon"
+		};
+		SimpleAndroidNotifications.NotificationManager.SendCustom(notificationParams);
+	}
+
+	public static void CancelAll()
+	{
+		SimpleAndroidNotifications.NotificationManager.CancelAll();
+	}
+
+	public static void ClearAll()
+	{
+		SimpleAndroidNotifications.NotificationManager.ClearAll();
+	}
+}

@@ -1,0 +1,117 @@
+// Stand-in for the entity-component-system runtime: matchers, groups that hold exactly the
+// matching entities, and collectors that gather the entities entering or leaving a group.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Entitas
+{
+    public enum GroupEvent
+    {
+        Added,
+        Removed,
+        AddedOrRemoved
+    }
+
+    public class Matcher
+    {
+        readonly Type[] _allOf;
+
+        Matcher(Type[] allOf)
+        {
+            _allOf = allOf;
+        }
+
+        public static Matcher AllOf(params Type[] componentTypes)
+        {
+            return new Matcher(componentTypes);
+        }
+
+        public bool Matches(Entity entity)
+        {
+            return entity.isEnabled && _allOf.All(entity.HasComponent);
+        }
+
+        internal bool Concerns(Type componentType)
+        {
+            return Array.IndexOf(_allOf, componentType) >= 0;
+        }
+    }
+
+    public class Group
+    {
+        readonly List<Entity> _entities = new List<Entity>();
+
+        internal event Action<Entity> OnEntityAdded;
+        internal event Action<Entity> OnEntityRemoved;
+
+        internal Group(Matcher matcher)
+        {
+            this.matcher = matcher;
+        }
+
+        public Matcher matcher { get; private set; }
+
+        public int count { get { return _entities.Count; } }
+
+        public Entity[] GetEntities()
+        {
+            return _entities.ToArray();
+        }
+
+        public bool ContainsEntity(Entity entity)
+        {
+            return _entities.Contains(entity);
+        }
+
+        internal void HandleEntity(Entity entity, Type componentType, bool replaced)
+        {
+            bool matches = matcher.Matches(entity);
+            bool contained = ContainsEntity(entity);
+            if (matches && !contained)
+            {
+                _entities.Add(entity);
+                OnEntityAdded?.Invoke(entity);
+            }
+            else if (!matches && contained)
+            {
+                _entities.Remove(entity);
+                OnEntityRemoved?.Invoke(entity);
+            }
+            else if (matches && replaced && matcher.Concerns(componentType))
+            {
+                // A replaced component counts as leaving and entering again, as in the real runtime.
+                OnEntityRemoved?.Invoke(entity);
+                OnEntityAdded?.Invoke(entity);
+            }
+        }
+    }
+
+    public class Collector
+    {
+        readonly List<Entity> _collected = new List<Entity>();
+
+        public Collector(Group group, GroupEvent groupEvent)
+        {
+            if (groupEvent != GroupEvent.Removed)
+                group.OnEntityAdded += Collect;
+            if (groupEvent != GroupEvent.Added)
+                group.OnEntityRemoved += Collect;
+        }
+
+        public List<Entity> collectedEntities { get { return _collected; } }
+
+        public int count { get { return _collected.Count; } }
+
+        public void ClearCollectedEntities()
+        {
+            _collected.Clear();
+        }
+
+        void Collect(Entity entity)
+        {
+            if (!_collected.Contains(entity))
+                _collected.Add(entity);
+        }
+    }
+}
