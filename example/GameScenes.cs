@@ -42,6 +42,8 @@ public static class GameScenes
 		Wire(gameController);
 		Wire(new GameObject("GameMimicController").AddComponent<GameMimicController>());
 		new GameObject("PasscodeController").AddComponent<PasscodeController>();
+		// The managers the game keeps across scenes (machine unlocks, reward queue, device reminders).
+		MonoBehaviour[] keptManagers = { MachineManager.Instance, RewardManager.Instance, LocalNotificationManager.Instance };
 
 		GrabButtonBehaviour grabButton = Child(canvas, "GrabButton").AddComponent<GrabButtonBehaviour>();
 		EngineHost.SetField(grabButton, "gameController", gameController);
@@ -163,7 +165,7 @@ public static class GameScenes
 					EngineHost.SetField(controller, "tcpnc", tcpnc);
 				}
 			}
-			Wire(controller, panel.transform);
+			Wire(controller, name == "PopupBuyLimitedOffer" ? popup.transform : panel.transform);
 			popups.Add(name, popup);
 		}
 		container.AddComponent<PopupContainerController>();

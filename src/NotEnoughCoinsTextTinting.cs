@@ -2,20 +2,16 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Tints the Text on this object red while the player has less than requiredCoins of
-/// currencyToCheck; NONE is never tinted.
+/// Tints the text red while the player has less than requiredCoins of currencyToCheck; NONE is
+/// never tinted.
 /// </summary>
 public class NotEnoughCoinsTextTinting : MonoBehaviour
 {
     public Currencies currencyToCheck;
     public int requiredCoins;
 
+    [SerializeField]
     private Text text;
-
-    void Awake()
-    {
-        text = GetComponent<Text>();
-    }
 
     void Update()
     {

@@ -23,6 +23,7 @@ namespace CielaSpike
         readonly object _lock = new object();
         volatile TaskState _state = TaskState.Init;
         object _current;
+        bool _started;
 
         public Task(IEnumerator routine)
         {
@@ -36,13 +37,21 @@ namespace CielaSpike
         public object Current { get { return _current; } }
 
         /// <summary>
-        /// Called by the frame loop: while the background part runs it yields null.
+        /// Called by the frame loop: the background part starts on the call after Ninja.JumpBack,
+        /// and while it runs this yields null.
         /// </summary>
         public bool MoveNext()
         {
             _current = null;
             if (_state == TaskState.RunningAsync)
+            {
+                if (!_started)
+                {
+                    _started = true;
+                    new Thread(RunInBackground) { IsBackground = true }.Start();
+                }
                 return true;
+            }
             SetState(TaskState.Running);
             while (Advance())
             {
@@ -51,8 +60,8 @@ namespace CielaSpike
                     continue;
                 if (yielded == Ninja.JumpBack)
                 {
+                    _started = false;
                     SetState(TaskState.RunningAsync);
-                    ThreadPool.QueueUserWorkItem(RunInBackground);
                     return true;
                 }
                 _current = yielded;
