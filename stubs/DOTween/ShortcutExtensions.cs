@@ -9,38 +9,22 @@ namespace DG.Tweening
     {
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
         {
-            return TweenRunner.Attach(new Tweener(target, duration, () =>
-            {
-                float from = target.alpha;
-                return t => target.alpha = from + (endValue - from) * t;
-            }));
+            return To(target, () => target.alpha, x => target.alpha = x, endValue, duration);
         }
 
         public static Tweener DOOrthoSize(this Camera target, float endValue, float duration)
         {
-            return TweenRunner.Attach(new Tweener(target, duration, () =>
-            {
-                float from = target.orthographicSize;
-                return t => target.orthographicSize = from + (endValue - from) * t;
-            }));
+            return To(target, () => target.orthographicSize, x => target.orthographicSize = x, endValue, duration);
         }
 
         public static Tweener DOValue(this Slider target, float endValue, float duration)
         {
-            return TweenRunner.Attach(new Tweener(target, duration, () =>
-            {
-                float from = target.value;
-                return t => target.value = from + (endValue - from) * t;
-            }));
+            return To(target, () => target.value, x => target.value = x, endValue, duration);
         }
 
         public static Tweener DOScaleY(this Transform target, float endValue, float duration)
         {
-            return TweenRunner.Attach(new Tweener(target, duration, () =>
-            {
-                float from = target.localScale.y;
-                return t => target.localScale = new Vector3(target.localScale.x, from + (endValue - from) * t, target.localScale.z);
-            }));
+            return To(target, () => target.localScale.y, y => target.localScale = new Vector3(target.localScale.x, y, target.localScale.z), endValue, duration);
         }
 
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
@@ -74,6 +58,18 @@ namespace DG.Tweening
         public static int DOComplete(this Component target, bool withCallbacks = false)
         {
             return TweenRunner.CompleteAll(target);
+        }
+
+        /// <summary>
+        /// A float read when the tween starts and moved linearly to endValue.
+        /// </summary>
+        static Tweener To(UnityEngine.Object target, Func<float> get, Action<float> set, float endValue, float duration)
+        {
+            return TweenRunner.Attach(new Tweener(target, duration, () =>
+            {
+                float from = get();
+                return t => set(from + (endValue - from) * t);
+            }));
         }
 
         static float ShortestAngle(float degrees)
