@@ -34,7 +34,6 @@ public static class GameScenes
 
 	static void BuildMainScene()
 	{
-		new GameObject("InitializationManager").AddComponent<InitializationManager>();
 		BuildCamera();
 		Transform canvas = BuildCanvas();
 
@@ -42,8 +41,9 @@ public static class GameScenes
 		Wire(gameController);
 		Wire(new GameObject("GameMimicController").AddComponent<GameMimicController>());
 		new GameObject("PasscodeController").AddComponent<PasscodeController>();
-		// The managers the game keeps across scenes (machine unlocks, reward queue, device reminders).
-		MonoBehaviour[] keptManagers = { MachineManager.Instance, RewardManager.Instance, LocalNotificationManager.Instance };
+		new GameObject("PasscodeManager").AddComponent<PasscodeManager>();
+		// The managers the game keeps across scenes (the start, machine unlocks, reward queue, device reminders).
+		MonoBehaviour[] keptManagers = { InitializationManager.Instance, MachineManager.Instance, RewardManager.Instance, LocalNotificationManager.Instance };
 
 		GrabButtonBehaviour grabButton = Child(canvas, "GrabButton").AddComponent<GrabButtonBehaviour>();
 		EngineHost.SetField(grabButton, "gameController", gameController);
@@ -67,10 +67,13 @@ public static class GameScenes
 		Wire(toyCoins.AddComponent<TimerBehaviour>());
 		ToyCoinsPrizeNotificationController tcpnc = toyCoins.AddComponent<ToyCoinsPrizeNotificationController>();
 		Wire(tcpnc);
+		toyCoins.transform.Find("ToysWithPrizes").gameObject.SetActive(false);
 
 		GameObject hat = new GameObject("Hat");
 		hat.AddComponent<AudioSource>();
-		Wire(hat.AddComponent<HatClickedParticleEmiter>());
+		HatClickedParticleEmiter hatClicked = hat.AddComponent<HatClickedParticleEmiter>();
+		EngineHost.SetField(hatClicked, "_sfx", Resources.Load<AudioClip>("Sfx/HatClicked"));
+		Wire(hatClicked);
 
 		Dictionary<string, GameObject> popups = BuildPopups(canvas, MainScenePopups, tcpnc);
 		EngineHost.SetField(popups["PopupChargeCoinsPerPlay"].GetComponent<PopupChargeCoinsPerPlayController>(), "gbb", grabButton);

@@ -40,6 +40,7 @@ public class GameController : MonoBehaviour
         {
             CreateItemView(item.dataId, item.itemType, item.position, item.rotation);
         }
+        PlayerManager.Instance.AllowToSave();
     }
 
     protected virtual void Update()

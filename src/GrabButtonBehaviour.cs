@@ -35,6 +35,7 @@ public class GrabButtonBehaviour : MonoBehaviour, IMovingPhaseListener, IFalling
 
     public void StartMinigame()
     {
+        gameController.ResetMinigame();
         gameController.claw.isMovingPhase = true;
     }
 

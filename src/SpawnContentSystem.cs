@@ -42,5 +42,6 @@ public class SpawnContentSystem : ReactiveSystem
             }
             entity.Destroy();
         }
+        PlayerManager.Instance.AllowToSave();
     }
 }

@@ -70,6 +70,16 @@ public static class Game
 		return typeof(PlayerManager).GetField("task", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(PlayerManager.Instance);
 	}
 
+	/// <summary>
+	/// The scene transition the game's buttons start, with frames until its loading screen is gone.
+	/// </summary>
+	public static void Transition(string scene)
+	{
+		TransitionSceneManager.Instance.DoTransitionToScene(scene);
+		Assert.True(EngineHost.RunUntil(() => GameObject.Find("LoadingAnimation") != null));
+		Assert.True(EngineHost.RunUntil(() => GameObject.Find("LoadingAnimation") == null && InitializationManager.Instance.IsReady()));
+	}
+
 	public static T Popup<T>(string name) where T : Component
 	{
 		return PopupManager.Instance.GetPopup(name).GetComponent<T>();

@@ -117,7 +117,6 @@ public class ManagerTests : IClassFixture<CodeServerFixture>
 
 		GameObject hat = GameObject.Find("Hat");
 		AudioSource sound = hat.GetComponent<AudioSource>();
-		sound.clip = new AudioClip();
 		EngineHost.MouseDown(hat);
 		EngineHost.RunFrame();
 		Assert.True(hat.GetComponentInChildren<ParticleSystem>().isPlaying && sound.isPlaying && hat.transform.localScale != Vector3.one);
@@ -196,28 +195,36 @@ public class ManagerTests : IClassFixture<CodeServerFixture>
 	{
 		EngineHost.Exceptions.Clear();
 		PlayerManager pm = Game.NewPlayer();
-		PasscodeController.Instance.ShowPasscodeDialog();
-		PopupPasscodeController dialog = Game.Popup<PopupPasscodeController>("PopupPasscode");
-		Assert.True(dialog.IsVisible());
-		InputField input = dialog.GetComponentInChildren<InputField>(true);
-		Text status = dialog.transform.Find("Panel/statusText").GetComponent<Text>();
+		PopupPasscodeController dialog = null;
 		NetworkReachability reachability = Application.internetReachability;
-		PopupBaseController[] rewardPopups = { Game.Popup<PopupGetCoinController>("PopupGetCoin"), Game.Popup<PopupGetGemController>("PopupGetGem") };
+		PopupBaseController[] rewardPopups = null;
 		Action closeRewards = () => Array.ForEach(rewardPopups, p => { if (p.IsVisible()) p.HidePopup(); });
 		Func<string, string> enter = code => {
+			Text status = dialog.transform.Find("Panel/statusText").GetComponent<Text>();
 			status.text = "";
-			input.text = code;
+			dialog.GetComponentInChildren<InputField>(true).text = code;
 			dialog.OnConfirmTap();
 			EngineHost.RunUntil(() => status.text != "", 200);
 			return status.text;
 		};
+		Action open = () => {
+			PasscodeController.Instance.ShowPasscodeDialog();
+			dialog = Game.Popup<PopupPasscodeController>("PopupPasscode");
+			Assert.True(dialog.IsVisible());
+			rewardPopups = new PopupBaseController[] { Game.Popup<PopupGetCoinController>("PopupGetCoin"), Game.Popup<PopupGetGemController>("PopupGetGem") };
+		};
 		try {
+			open();
 			Assert.Equal("Invalid code", enter(""));
 			Assert.Equal("Wheee!", enter("doabarrelroll"));
 			EngineHost.RunFrames(40);
 			Assert.True(Camera.main.orthographicSize < 5f && Camera.main.transform.localEulerAngles.z > 90f);
 			EngineHost.RunFrames(60);
 			Assert.Equal(5f, Camera.main.orthographicSize);
+			EngineHost.LoadScene("WorldSelectorScene");
+			EngineHost.LoadScene("MainScene");
+			EngineHost.RunFrames(2);
+			open();
 
 			Application.internetReachability = NetworkReachability.NotReachable;
 			Assert.Equal("No internet connection", enter("COINSANDGEMS"));
@@ -227,6 +234,8 @@ public class ManagerTests : IClassFixture<CodeServerFixture>
 			Assert.Equal(new[] { "COINSANDGEMS" }, pm.GetUsedPasscodes());
 			closeRewards();
 			Assert.Equal("Code already used", enter("COINSANDGEMS"));
+			Assert.Equal("Invalid code", enter("coinsandgems"));
+			Assert.Equal(500, pm.GetCoins());
 			Assert.Equal("Invalid code", enter("NOSUCHCODE"));
 			Assert.Equal("Code redeemed!", enter("FREEHAT"));
 			Assert.True(pm.HasHat("HAT_02"));

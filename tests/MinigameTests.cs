@@ -74,18 +74,24 @@ public class MinigameTests
 			List<ViewController> spawned = StartMainScene();
 			AssertContentOf("MACHINE_01", spawned);
 			spawned[0].transform.position = new Vector3(7, 8, 9);
-			playerManager.AllowToSave();
 			Save(playerManager);
 			string[] layout = Layout(spawned);
 			Assert.Equal(layout, Saved(playerManager, "MACHINE_01"));
 			Assert.Equal(layout, Layout(StartMainScene()));
 
+			Game.Transition("WorldSelectorScene");
 			playerManager.SetCurrentMachine("MACHINE_02");
-			List<ViewController> other = StartMainScene();
-			AssertContentOf("MACHINE_02", other);
-			Save(playerManager);
-			Assert.Equal(Layout(other), Saved(playerManager, "MACHINE_02"));
+			Game.Transition("MainScene");
+			EngineHost.RunFrames(2);
+			string[] other = Layout(Items());
+			AssertContentOf("MACHINE_02", Items());
+			Game.Transition("WorldSelectorScene");
+			Game.WaitForSave();
+			Assert.Equal(other, Saved(playerManager, "MACHINE_02"));
 			Assert.Equal(layout, Saved(playerManager, "MACHINE_01"));
+			Game.Transition("MainScene");
+			EngineHost.RunFrames(2);
+			Assert.Equal(other, Layout(Items()));
 
 			playerManager.SetCurrentMachine("MACHINE_01");
 			Assert.Equal(layout, Layout(StartMainScene()));
@@ -106,11 +112,12 @@ public class MinigameTests
 		try {
 			List<ViewController> spawned = StartMainScene();
 			Save(playerManager);
-			Assert.Empty(playerManager.player.itemsInTheMachineByMachine["MACHINE_01"]);
-
-			playerManager.AllowToSave();
-			Save(playerManager);
 			string[] layout = Layout(spawned);
+			playerManager.SaveAllowed = false;
+			spawned[0].transform.position = new Vector3(7, 8, 9);
+			Save(playerManager);
+			Assert.Equal(layout, Saved(playerManager, "MACHINE_01"));
+
 			EngineHost.LoadScene("WorldSelectorScene");
 			EngineHost.RunFrames(5);
 			Save(playerManager);
@@ -184,13 +191,21 @@ public class MinigameTests
 			EngineHost.RunFrames(3);
 			Assert.Equal(new[] { 1, 1, 1, 1 }, listener.told);
 
-			game.ResetMinigame();
-			Assert.False(game.claw.isMovingPhase || game.claw.isFallingPhase || game.claw.isGrabbingPhase || game.claw.isInteractingPhase);
 			charge.ToggleVisibility();
 			charge.AcceptChargeButton();
 			EngineHost.RunFrame();
 			Assert.Equal(new[] { 2, 1, 1, 1 }, listener.told);
 			Assert.True(button.interactable);
+			grab.OnGrabButtonTap();
+			EngineHost.RunFrame();
+			grab.OnGrabButtonTap();
+			EngineHost.RunFrame();
+			Assert.Equal(new[] { 2, 2, 1, 1 }, listener.told);
+			Assert.False(button.interactable);
+			Assert.Equal(2, playerManager.player.grabAttemptsAllTime);
+
+			game.ResetMinigame();
+			Assert.False(game.claw.isMovingPhase || game.claw.isFallingPhase || game.claw.isGrabbingPhase || game.claw.isInteractingPhase);
 			Assert.Empty(EngineHost.Exceptions);
 		} finally {
 			entity.Destroy();

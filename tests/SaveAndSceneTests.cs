@@ -184,8 +184,9 @@ public class SaveAndSceneTests
 		Game.WaitForSave();
 		double before = playerManager.GetPlayTime().TotalSeconds;
 
-		EngineHost.RunFrames(50);
-		playerManager.SavePlayer();
+		Game.Transition("WorldSelectorScene");
+		Game.Transition("MainScene");
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<InitializationManager>());
 		Game.WaitForSave();
 		playerManager.SavePlayer();
 		float end = Time.time;

@@ -113,6 +113,9 @@ public class UiTests
 	{
 		EngineHost.Exceptions.Clear();
 		PlayerManager pm = Game.NewPlayer();
+		EngineHost.LoadScene("MainScene");
+		EngineHost.RunFrames(2);
+		Assert.False(Shown("ToyCoinsIndicator/ToysWithPrizes"));
 		Toy toy = ToyManager.Instance.GetToy("TOY_01");
 		pm.GrantItem(toy.id);
 		DateTime next = pm.GetNextTimerWihtFreeCoins();

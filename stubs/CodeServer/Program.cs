@@ -1,5 +1,5 @@
 // Stand-in for the game studio's passcode server: answers GET /code?game=..&device=..&code=..
-// with the rewards of the code from its JSON file, and an error for anything else.
+// with the rewards of the code from its JSON file, once per device, and an error for anything else.
 // Usage: dotnet run --project stubs/CodeServer -- [port, default 5089] [codes file, default codes.json beside the program]
 using System;
 using System.Collections.Generic;
@@ -25,6 +25,7 @@ static class Program
         Dictionary<string, Reward> codes = new Dictionary<string, Reward>(
             JsonSerializer.Deserialize<Dictionary<string, Reward>>(File.ReadAllText(codesPath)),
             StringComparer.OrdinalIgnoreCase);
+        HashSet<string> redeemed = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
         HttpListener listener = new HttpListener();
         listener.Prefixes.Add("http://localhost:" + port + "/");
@@ -38,7 +39,8 @@ static class Program
             string code = request.QueryString["code"];
             Reward reward;
             object answer;
-            if (request.HttpMethod == "GET" && request.Url.AbsolutePath == "/code" && code != null && codes.TryGetValue(code, out reward))
+            if (request.HttpMethod == "GET" && request.Url.AbsolutePath == "/code" && code != null && codes.TryGetValue(code, out reward)
+                && redeemed.Add(request.QueryString["device"] + "/" + code))
                 answer = new { response = reward };
             else
                 answer = new { error = new { code = 404, message = "Invalid code" } };
