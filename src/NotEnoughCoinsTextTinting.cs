@@ -2,8 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Tints the text red while the player has less than requiredCoins of currencyToCheck; NONE is
-/// never tinted.
+/// Tints the text red while the player has less than requiredCoins of currencyToCheck.
 /// </summary>
 public class NotEnoughCoinsTextTinting : MonoBehaviour
 {
@@ -20,7 +19,7 @@ public class NotEnoughCoinsTextTinting : MonoBehaviour
             return;
         }
 
-        bool notEnough = currencyToCheck != Currencies.NONE && !PlayerManager.Instance.HasEnoughCurrency(currencyToCheck.ToString(), requiredCoins);
+        bool notEnough = !PlayerManager.Instance.HasEnoughCurrency(currencyToCheck.ToString(), requiredCoins);
         text.color = notEnough ? Color.red : Color.white;
     }
 }

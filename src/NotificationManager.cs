@@ -13,18 +13,12 @@ public static class NotificationManager
 		RETENTION,
 	}
 
-	private static int lastId;
-
 	public static void CreateLocalNotification(string type, string title, string message, double seconds)
 	{
 		NotificationParams notificationParams = new NotificationParams {
-			Id = ++lastId,
 			Delay = TimeSpan.FromSeconds(seconds),
 			Title = title,
-			Message = message,
-			Ticker = message,
-			SmallIcon = type == NotificationsType.RETENTION.ToString() ? NotificationIcon.Heart : NotificationIcon.Clock,
-			LargeIcon = "app_icon"
+			Message = message
 		};
 		SimpleAndroidNotifications.NotificationManager.SendCustom(notificationParams);
 	}

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using LitJson;
 
 /// <summary>
@@ -37,16 +36,5 @@ public class Store : BaseDAO
 			chargesPrefab = passedData.Keys.Contains("chargesPrefab") ? passedData["chargesPrefab"].ToString() : string.Empty,
 			descriptionBuy = passedData.Keys.Contains("descriptionBuy") ? passedData["descriptionBuy"].ToString() : string.Empty
 		};
-	}
-
-	public static List<Store> Create(List<JsonData> passedData)
-	{
-		var list = new List<Store>();
-		foreach (var item in passedData)
-		{
-			list.Add(Create(item));
-		}
-
-		return list;
 	}
 }

@@ -6,8 +6,8 @@ using System.Text;
 namespace Common.Cryptography
 {
 	/// <summary>
-	/// AES with a key derived from the password (PBKDF2, a fixed salt when none is given). Without an
-	/// iv a random one is made and put in front of the cipher text; the result is Base64 text.
+	/// AES with a key derived from the password (PBKDF2, a fixed salt when none is given). A random iv
+	/// is put in front of the cipher text, and the result is Base64 text; the iv parameter is not read.
 	/// </summary>
 	public static class AES
 	{
@@ -17,14 +17,9 @@ namespace Common.Cryptography
 		{
 			using (Aes aes = CreateAes(password, salt))
 			{
-				if (iv != null)
-				{
-					aes.IV = iv;
-				}
-
 				byte[] plain = Encoding.UTF8.GetBytes(plainText);
 				byte[] cipher = aes.CreateEncryptor().TransformFinalBlock(plain, 0, plain.Length);
-				return Convert.ToBase64String(iv != null ? cipher : aes.IV.Concat(cipher).ToArray());
+				return Convert.ToBase64String(aes.IV.Concat(cipher).ToArray());
 			}
 		}
 
@@ -33,14 +28,8 @@ namespace Common.Cryptography
 			byte[] all = Convert.FromBase64String(cipherText);
 			using (Aes aes = CreateAes(password, salt))
 			{
-				int start = 0;
-				if (iv == null)
-				{
-					iv = all.Take(aes.BlockSize / 8).ToArray();
-					start = iv.Length;
-				}
-
-				aes.IV = iv;
+				int start = aes.BlockSize / 8;
+				aes.IV = all.Take(start).ToArray();
 				byte[] plain = aes.CreateDecryptor().TransformFinalBlock(all, start, all.Length - start);
 				return Encoding.UTF8.GetString(plain);
 			}
