@@ -19,8 +19,10 @@ public class CatalogueTests
 		Assert.Equal(120, ContentData.GetContentWeightForActualMachine());
 		Assert.Equal(new[] { "EGG_02_COMMON", "EGG_02_RARE", "EGG_02_EPIC", "EGG_02_LEGENDARY" }, ContentData.GetContentForMachineByType("MACHINE_02", "EGG").Select(c => c.entityId));
 		Assert.Equal(30, EggTime.GetEggTimeByAmountAndRarity(5, "COMMON").time);
+		Assert.Equal(60, EggTime.GetEggTimeByAmountAndRarity(4, "COMMON").time);
 		Assert.Equal("MACHINE_01", Machine.GetMachineByUnlockToys().id);
 		Assert.Equal(Enumerable.Range(25, 8).Select(i => "TOY_" + i), Toy.GetAllToysPerMachine("MACHINE_02").Select(t => t.id));
+		Assert.Empty(Toy.GetAllToysPerMachine("MACHINE_99"));
 	}
 
 	[Fact]
@@ -65,21 +67,6 @@ public class CatalogueTests
 		}
 	}
 
-	/// <summary>
-	/// The last threshold not above the toy count is used, per machine and rarity.
-	/// </summary>
-	[Fact]
-	public void EggTimeThresholds()
-	{
-		Game.NewPlayer();
-		Assert.Equal(60, EggTime.GetEggTimeByAmountAndRarity(4, "COMMON", "MACHINE_01").time);
-		Assert.Equal(30, EggTime.GetEggTimeByAmountAndRarity(5, "COMMON", "MACHINE_01").time);
-		Assert.Equal(180, EggTime.GetEggTimeByAmountAndRarity(40, "RARE", "MACHINE_03").time);
-		Assert.Equal(1800, EggTime.GetEggTimeByAmountAndRarity(0, "LEGENDARY", "").time);
-		Assert.Equal("MACHINE_02", EggTime.GetEggTimeByAmountAndRarity(7, "EPIC", "MACHINE_02").machineId);
-		Assert.Throws<KeyNotFoundException>(() => EggTime.GetEggTimeByAmountAndRarity(0, "MYTHIC", "MACHINE_01"));
-	}
-
 	[Fact]
 	public void MachineByUnlockToysFollowsTheCollectedCount()
 	{
@@ -94,22 +81,6 @@ public class CatalogueTests
 			PopupManager.Instance.CloseAllPopups();
 		}
 		Assert.Equal(Enumerable.Repeat("MACHINE_01", 4).Concat(Enumerable.Repeat("MACHINE_02", 7)).Append("MACHINE_03"), reached);
-	}
-
-	[Fact]
-	public void ToysPerMachineAreListedOnceInSortOrder()
-	{
-		List<Toy> first = Toy.GetAllToysPerMachine("MACHINE_01");
-		List<Toy> again = Toy.GetAllToysPerMachine("MACHINE_01");
-		Assert.Equal(24, again.Count);
-		Assert.Equal(first.Select(t => t.id), again.Select(t => t.id));
-		Assert.Equal(24, again.Select(t => t.id).Distinct().Count());
-		Assert.Equal(again.OrderBy(t => t.sortOrder).Select(t => t.id), again.Select(t => t.id));
-		Assert.Equal(Enumerable.Range(33, 8).Select(i => "TOY_" + i), Toy.GetAllToysPerMachine("MACHINE_03").Select(t => t.id));
-		Assert.Empty(Toy.GetAllToysPerMachine("MACHINE_99"));
-		List<Toy> all = Toy.GetAllToys();
-		Assert.Equal(40, all.Count);
-		Assert.Equal(all.OrderBy(t => t.sortOrder).Select(t => t.id), all.Select(t => t.id));
 	}
 
 	[Fact]

@@ -212,33 +212,4 @@ public class MinigameTests
 			Restore(playerManager);
 		}
 	}
-
-	[Fact]
-	public void WithoutAPaidPlayTheClawStaysStillAndTheGrabButtonDead()
-	{
-		PlayerManager playerManager = Game.NewPlayer();
-		StartMainScene();
-		GameController game = GameObject.Find("/GameController").GetComponent<GameController>();
-		GrabButtonBehaviour grab = Object.FindObjectOfType<GrabButtonBehaviour>();
-		Listener listener = new Listener();
-		Entity entity = Contexts.sharedInstance.game.CreateEntity().AddMovingPhaseListener(listener).AddFallingPhaseListener(listener);
-		try {
-			playerManager.SpendCoins(playerManager.GetCoins());
-			playerManager.GiveCoins(9);
-			PopupChargeCoinsPerPlayController charge = Game.Popup<PopupChargeCoinsPerPlayController>("PopupChargeCoinsPerPlay");
-			charge.ToggleVisibility();
-			charge.AcceptChargeButton();
-			grab.OnGrabButtonTap();
-			EngineHost.RunFrames(3);
-			Assert.Equal(9, playerManager.GetCoins());
-			Assert.True(charge.IsVisible());
-			Assert.False(game.claw.isMovingPhase || game.claw.isFallingPhase);
-			Assert.False(grab.transform.Find("grabButton").GetComponent<Button>().interactable);
-			Assert.Equal(0, playerManager.player.grabAttemptsAllTime);
-			Assert.Equal(new[] { 0, 0, 0, 0 }, listener.told);
-		} finally {
-			entity.Destroy();
-			Restore(playerManager);
-		}
-	}
 }

@@ -132,6 +132,7 @@ public class PlayerRulesTests
 			EngineHost.RunFrame();
 			Assert.Equal(9, pm.GetCoins());
 			Assert.False(game.claw.isMovingPhase);
+			Assert.False(grab.interactable);
 			Assert.True(Shown("PopupChargeCoinsPerPlay"));
 
 			pm.GiveCoins(6);

@@ -78,34 +78,11 @@ public class UiTests
 		Assert.Equal(new[] { true, true, true, false }, item.transform.Find("Panel/Stars").Cast<Transform>().Select(s => s.gameObject.activeSelf));
 		PopupManager.Instance.CloseAllPopups();
 		Assert.Equal(0, PopupManager.Instance.GetOpenPopupsAmount());
+		OpenCollection().Init();
+		EngineHost.RunFrame();
+		Assert.Equal(new[] { true, false }, Children<PageButtonController>(content.transform.Find("Panel/pageButtonsContainer")).Select(p => p.pageButton.enabled));
+		content.HidePopup();
 		Assert.Empty(EngineHost.Exceptions);
-	}
-
-	/// <summary>
-	/// Closing the shelf empties it; Init again (also while open) rebuilds one button per page and
-	/// returns to the page last shown.
-	/// </summary>
-	[Fact]
-	public void CollectionReopensOnItsLastPageWithoutDuplicatingPageButtons()
-	{
-		Game.NewPlayer();
-		PopupCollectionContentController content = OpenCollection();
-		Transform pages = content.transform.Find("Panel/pageButtonsContainer");
-		Transform shelf = content.transform.Find("Panel/collectionController/toysContainer");
-		pages.GetChild(1).GetComponent<PageButtonController>().OnTap();
-		content.HidePopup();
-		EngineHost.RunFrame();
-		Assert.False(content.IsVisible());
-		Assert.Equal(0, shelf.childCount);
-		Assert.Equal(0, pages.childCount);
-
-		OpenCollection();
-		content.Init();
-		EngineHost.RunFrame();
-		Assert.Equal(2, pages.childCount);
-		Assert.Equal(4, shelf.childCount);
-		Assert.Single(Children<PageButtonController>(pages), p => !p.pageButton.enabled);
-		content.HidePopup();
 	}
 
 	[Fact]

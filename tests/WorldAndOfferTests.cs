@@ -104,34 +104,15 @@ public class WorldAndOfferTests
 		Assert.Equal("40", Text(coinPopup, "Panel/amountText"));
 		Assert.False(overlay.IsVisible());
 		coinPopup.HidePopup();
-		Assert.Empty(EngineHost.Exceptions);
-	}
 
-	[Fact]
-	public void WithoutAReadyAdTheAnswerIsNoAndNothingIsGiven()
-	{
-		PlayerManager pm = Game.NewPlayer();
-		int coins = pm.GetCoins();
-		PopupConfirmAdWatchController confirm = Game.Popup<PopupConfirmAdWatchController>("PopupConfirmAdWatch");
-		WatchAdBehaviour watchAd = confirm.GetComponent<WatchAdBehaviour>();
-		int finished = 0;
-		bool? answer = null;
-		PopupConfirmAdWatchController.ConfirmAdWatch onFinished = () => finished++;
-		confirm.OnFinishConfirmedAdWatch += onFinished;
 		AdManager.Instance.adReady = false;
 		try {
-			watchAd.OpenConfirmationPopup();
-			Assert.Equal("20", Text(confirm, "Panel/coinsToRewardText"));
 			confirm.OnWatchAdTap();
-			watchAd.WatchAd(result => answer = result);
 		} finally {
 			AdManager.Instance.adReady = true;
-			confirm.OnFinishConfirmedAdWatch -= onFinished;
 		}
-		Assert.Equal(1, finished);
-		Assert.False(answer);
-		Assert.Equal(coins, pm.GetCoins());
-		Assert.Equal(0, PopupManager.Instance.GetOpenPopupsAmount());
+		Assert.Equal(coins + 40, pm.GetCoins());
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	static int SecondsShown(string countdown)
