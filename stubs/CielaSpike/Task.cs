@@ -30,10 +30,6 @@ namespace CielaSpike
             _routine = routine;
         }
 
-        public TaskState State { get { return _state; } }
-
-        public Exception Exception { get; private set; }
-
         public object Current { get { return _current; } }
 
         /// <summary>
@@ -113,7 +109,6 @@ namespace CielaSpike
             }
             catch (Exception e)
             {
-                Exception = e;
                 SetState(TaskState.Error);
                 Debug.LogError(e.ToString());
             }

@@ -1,5 +1,5 @@
 // Stand-in for the tweening library: tweens and sequences stepped on the engine's frames.
-// Values move linearly (the ease is kept but not applied) and loops play once.
+// Values move linearly (eases are not applied) and loops play once.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,7 +7,6 @@ namespace DG.Tweening
 {
     public enum Ease
     {
-        Linear,
         InCubic,
         OutBack,
         InOutBounce,
@@ -25,7 +24,6 @@ namespace DG.Tweening
     public abstract class Tween
     {
         internal TweenCallback onComplete;
-        internal Ease ease;
 
         bool _complete;
 
@@ -129,7 +127,6 @@ namespace DG.Tweening
     {
         public static T SetEase<T>(this T tween, Ease ease) where T : Tween
         {
-            tween.ease = ease;
             return tween;
         }
 

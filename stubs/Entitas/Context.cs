@@ -1,5 +1,4 @@
 // Stand-in for the entity-component-system runtime: a context owns entities and their groups.
-using System;
 using System.Collections.Generic;
 
 namespace Entitas
@@ -16,11 +15,6 @@ namespace Entitas
             return entity;
         }
 
-        public Entity[] GetEntities()
-        {
-            return _entities.ToArray();
-        }
-
         public Group GetGroup(Matcher matcher)
         {
             Group group;
@@ -28,7 +22,7 @@ namespace Entitas
             {
                 group = new Group(matcher);
                 foreach (Entity entity in _entities)
-                    group.HandleEntity(entity, null, false);
+                    group.HandleEntity(entity);
                 _groups.Add(matcher, group);
             }
             return group;
@@ -39,10 +33,10 @@ namespace Entitas
             return new Collector(GetGroup(matcher), groupEvent);
         }
 
-        internal void OnEntityChanged(Entity entity, Type componentType, bool replaced)
+        internal void OnEntityChanged(Entity entity)
         {
             foreach (Group group in new List<Group>(_groups.Values))
-                group.HandleEntity(entity, componentType, replaced);
+                group.HandleEntity(entity);
         }
 
         internal void OnEntityDestroyed(Entity entity)

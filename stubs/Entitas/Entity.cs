@@ -38,20 +38,13 @@ namespace Entitas
             if (HasComponent(component.GetType()))
                 throw new InvalidOperationException("Entity already has " + component.GetType().Name);
             _components.Add(component.GetType(), component);
-            _context.OnEntityChanged(this, component.GetType(), false);
-        }
-
-        public void ReplaceComponent(IComponent component)
-        {
-            bool replaced = HasComponent(component.GetType());
-            _components[component.GetType()] = component;
-            _context.OnEntityChanged(this, component.GetType(), replaced);
+            _context.OnEntityChanged(this);
         }
 
         public void RemoveComponent(Type type)
         {
             if (_components.Remove(type))
-                _context.OnEntityChanged(this, type, false);
+                _context.OnEntityChanged(this);
         }
 
         public void Destroy()

@@ -1,5 +1,5 @@
 // Stand-in for the entity-component-system runtime: matchers, groups that hold exactly the
-// matching entities, and collectors that gather the entities entering or leaving a group.
+// matching entities, and collectors that gather the entities entering a group.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,9 +8,7 @@ namespace Entitas
 {
     public enum GroupEvent
     {
-        Added,
-        Removed,
-        AddedOrRemoved
+        Added
     }
 
     public class Matcher
@@ -31,11 +29,6 @@ namespace Entitas
         {
             return entity.isEnabled && _allOf.All(entity.HasComponent);
         }
-
-        internal bool Concerns(Type componentType)
-        {
-            return Array.IndexOf(_allOf, componentType) >= 0;
-        }
     }
 
     public class Group
@@ -43,7 +36,6 @@ namespace Entitas
         readonly List<Entity> _entities = new List<Entity>();
 
         internal event Action<Entity> OnEntityAdded;
-        internal event Action<Entity> OnEntityRemoved;
 
         internal Group(Matcher matcher)
         {
@@ -51,8 +43,6 @@ namespace Entitas
         }
 
         public Matcher matcher { get; private set; }
-
-        public int count { get { return _entities.Count; } }
 
         public Entity[] GetEntities()
         {
@@ -64,7 +54,7 @@ namespace Entitas
             return _entities.Contains(entity);
         }
 
-        internal void HandleEntity(Entity entity, Type componentType, bool replaced)
+        internal void HandleEntity(Entity entity)
         {
             bool matches = matcher.Matches(entity);
             bool contained = ContainsEntity(entity);
@@ -76,13 +66,6 @@ namespace Entitas
             else if (!matches && contained)
             {
                 _entities.Remove(entity);
-                OnEntityRemoved?.Invoke(entity);
-            }
-            else if (matches && replaced && matcher.Concerns(componentType))
-            {
-                // A replaced component counts as leaving and entering again, as in the real runtime.
-                OnEntityRemoved?.Invoke(entity);
-                OnEntityAdded?.Invoke(entity);
             }
         }
     }
@@ -93,10 +76,7 @@ namespace Entitas
 
         public Collector(Group group, GroupEvent groupEvent)
         {
-            if (groupEvent != GroupEvent.Removed)
-                group.OnEntityAdded += Collect;
-            if (groupEvent != GroupEvent.Added)
-                group.OnEntityRemoved += Collect;
+            group.OnEntityAdded += Collect;
         }
 
         public List<Entity> collectedEntities { get { return _collected; } }

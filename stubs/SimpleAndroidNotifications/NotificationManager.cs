@@ -5,22 +5,17 @@ namespace SimpleAndroidNotifications
 {
     public enum NotificationIcon
     {
-        Bell,
         Clock,
-        Event,
-        Heart,
-        Message,
-        Star
+        Heart
     }
 
     public static class NotificationManager
     {
         public static readonly List<NotificationParams> Scheduled = new List<NotificationParams>();
 
-        public static int SendCustom(NotificationParams notificationParams)
+        public static void SendCustom(NotificationParams notificationParams)
         {
             Scheduled.Add(notificationParams);
-            return notificationParams.Id;
         }
 
         public static void CancelAll()

@@ -76,8 +76,6 @@ namespace UnityEngine
 		double until = -1;
 		public bool isPlaying => Time.timeAsDouble < until;
 		public void Play() => until = clip == null ? -1 : Time.timeAsDouble + clip.length;
-		public void PlayOneShot(AudioClip c) => until = Math.Max(until, Time.timeAsDouble + (c == null ? 0 : c.length));
-		public void Stop() => until = -1;
 	}
 
 	/// Emits for one second of host time after Play().
@@ -86,20 +84,16 @@ namespace UnityEngine
 		double until = -1;
 		public bool isPlaying => Time.timeAsDouble < until;
 		public void Play() => until = Time.timeAsDouble + 1;
-		public void Stop() => until = -1;
 	}
 
 	public class Collision2D
 	{
 		public GameObject gameObject;
-		public Transform transform => gameObject?.transform;
 	}
 
 	public class Texture2D : Object
 	{
-		public int width, height;
-		internal Texture2D() { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height) { }
 	}
 
 	public class TextAsset : Object
@@ -107,6 +101,5 @@ namespace UnityEngine
 		public string text { get; }
 		public TextAsset() : this("") { }
 		public TextAsset(string text) { this.text = text; }
-		public override string ToString() => text;
 	}
 }

@@ -29,8 +29,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopCoroutine(IEnumerator routine) => EngineHost.coroutines.ForEach(c => { if (c.owner == this && c.stack.Contains(routine)) c.done = true; });
 		public void StopAllCoroutines() => EngineHost.StopCoroutines(this);
 	}
 

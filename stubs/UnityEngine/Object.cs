@@ -17,10 +17,8 @@ namespace UnityEngine
 		static bool IsNull(Object o) => o is null || o.destroyed;
 		public static bool operator ==(Object a, Object b) => IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b);
 		public static bool operator !=(Object a, Object b) => !(a == b);
-		public static implicit operator bool(Object o) => !IsNull(o);
 		public override bool Equals(object o) => o is Object other ? this == other : o is null && destroyed;
 		public override int GetHashCode() => base.GetHashCode();
-		public override string ToString() => destroyed ? "null" : name + " (" + GetType().Name + ")";
 
 		public static void Destroy(Object obj) => EngineHost.Destroy(obj);
 		public static void DontDestroyOnLoad(Object target) => EngineHost.DontDestroyOnLoad(target);
@@ -31,20 +29,11 @@ namespace UnityEngine
 			.SelectMany(go => typeof(T) == typeof(GameObject) ? new Object[] { go } : go.components.Cast<Object>())
 			.OfType<T>().ToArray();
 
-		public static Object Instantiate(Object original) => Instantiate(original, null, false);
-		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original, null, false);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent, false);
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
 
 		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-			if (!(original is GameObject) && !(original is Component))
-			{
-				Object copy = (Object)original.MemberwiseClone();
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>();
 			GameObject clone = CloneTree(source, map);

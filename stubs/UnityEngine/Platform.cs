@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static float time => (float)scaled;
 		public static double timeAsDouble => scaled;
 		public static float deltaTime => EngineHost.FrameSeconds * timeScale;
-		public static float unscaledDeltaTime => EngineHost.FrameSeconds;
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; internal set; }
 	}
@@ -25,15 +24,11 @@ namespace UnityEngine
 		static readonly bool verbose = Environment.GetEnvironmentVariable("UNITY_STUB_LOG") == "1";
 		static void Write(string level, object message) { if (verbose) Console.Error.WriteLine("[" + level + "] " + message); }
 		public static void Log(object message) => Write("log", message);
-		public static void Log(object message, Object context) => Write("log", message);
-		public static void LogWarning(object message) => Write("warning", message);
-		public static void LogWarning(object message, Object context) => Write("warning", message);
 		public static void LogError(object message) => Write("error", message);
-		public static void LogError(object message, Object context) => Write("error", message);
 		public static void LogException(Exception exception) => Write("exception", exception);
 	}
 
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 
 	public static class Input
 	{
@@ -41,7 +36,7 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
 	}
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
@@ -57,13 +52,6 @@ namespace UnityEngine
 			}
 		}
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-		/// Sends OnApplicationQuit and sets EngineHost.QuitRequested; the host decides when to stop.
-		public static void Quit()
-		{
-			if (EngineHost.QuitRequested) return;
-			EngineHost.QuitRequested = true;
-			EngineHost.SendApplicationQuit();
-		}
 	}
 
 	public static class SystemInfo
@@ -81,11 +69,8 @@ namespace UnityEngine
 
 		static TextAsset LoadText(string path)
 		{
-			foreach (string ext in new[] { ".json", ".txt", ".bytes", "" })
-			{
-				string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ext);
-				if (File.Exists(file)) return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
-			}
+			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+			if (File.Exists(file)) return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
 			return null;
 		}
 

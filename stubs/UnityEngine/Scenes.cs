@@ -9,7 +9,7 @@ namespace UnityEngine.SceneManagement
 	{
 		public string name;
 		public Action build;
-		public bool isLoaded, loading;
+		public bool isLoaded;
 	}
 
 	public struct Scene
@@ -18,16 +18,11 @@ namespace UnityEngine.SceneManagement
 		internal Scene(SceneData data) { this.data = data; }
 		public string name => data?.name;
 		public bool isLoaded => data != null && data.isLoaded;
-		public bool IsValid() => data != null && (data.isLoaded || data.loading);
 		public GameObject[] GetRootGameObjects()
 		{
 			SceneData d = data;
 			return EngineHost.objects.Where(g => g.transform.parentT == null && d != null && g.sceneData == d).ToArray();
 		}
-		public static bool operator ==(Scene a, Scene b) => a.data == b.data;
-		public static bool operator !=(Scene a, Scene b) => a.data != b.data;
-		public override bool Equals(object o) => o is Scene s && s.data == data;
-		public override int GetHashCode() => data?.GetHashCode() ?? 0;
 	}
 
 	public enum LoadSceneMode { Single, Additive }
@@ -70,12 +65,11 @@ namespace UnityEngine.SceneManagement
 			op.step(op);
 		}
 
-		public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{
 			if (!registry.TryGetValue(sceneName, out Action build))
 				throw new ArgumentException("Scene '" + sceneName + "' couldn't be loaded: it was not registered with EngineHost.RegisterScene");
-			var data = new SceneData { name = sceneName, build = build, loading = true };
+			var data = new SceneData { name = sceneName, build = build };
 			loaded.Add(data);
 			return Queue(op =>
 			{
@@ -86,7 +80,6 @@ namespace UnityEngine.SceneManagement
 			});
 		}
 
-		public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
 		public static AsyncOperation UnloadSceneAsync(Scene scene)
 		{
 			if (!scene.isLoaded) throw new ArgumentException("Scene to unload is invalid");
@@ -120,7 +113,6 @@ namespace UnityEngine.SceneManagement
 
 		static void Activate(SceneData data, LoadSceneMode mode)
 		{
-			data.loading = false;
 			data.isLoaded = true;
 			if (mode == LoadSceneMode.Single)
 			{

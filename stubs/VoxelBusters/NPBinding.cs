@@ -41,12 +41,11 @@ namespace VoxelBusters.NativePlugins
     public class NativeSharing
     {
         public ShareSheet LastShown { get; private set; }
-        public eShareResult Result = eShareResult.CLOSED;
 
         public void ShowView(ShareSheet sheet, Action<eShareResult> onCompletion)
         {
             LastShown = sheet;
-            onCompletion?.Invoke(Result);
+            onCompletion?.Invoke(eShareResult.CLOSED);
         }
     }
 }
