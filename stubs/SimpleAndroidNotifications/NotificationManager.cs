@@ -5,8 +5,6 @@ namespace SimpleAndroidNotifications
 {
     public enum NotificationIcon
     {
-        Clock,
-        Heart
     }
 
     public static class NotificationManager
