@@ -146,8 +146,7 @@ public class PlayerManager : Singleton<PlayerManager>
         {
 			task.Cancel();
         }
-		CielaSpike.ThreadNinjaMonoBehaviourExtensions.StartCoroutineAsync(this, __SavePlayer(), out task);
-		yield return this.StartCoroutine(task.Wait());
+		yield return CielaSpike.ThreadNinjaMonoBehaviourExtensions.StartCoroutineAsync(this, __SavePlayer(), out task);
 	}
 
 

@@ -76,12 +76,6 @@ namespace CielaSpike
             SetState(TaskState.Cancelled);
         }
 
-        public IEnumerator Wait()
-        {
-            while (_state == TaskState.Init || _state == TaskState.Running || _state == TaskState.RunningAsync)
-                yield return null;
-        }
-
         void RunInBackground(object unused)
         {
             while (Advance())
