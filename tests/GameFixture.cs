@@ -71,13 +71,14 @@ public static class Game
 	}
 
 	/// <summary>
-	/// The scene transition the game's buttons start, with frames until its loading screen is gone.
+	/// The scene transition the game's buttons start, with frames until its loading screen is gone and its save is written.
 	/// </summary>
 	public static void Transition(string scene)
 	{
 		TransitionSceneManager.Instance.DoTransitionToScene(scene);
 		Assert.True(EngineHost.RunUntil(() => GameObject.Find("LoadingAnimation") != null));
 		Assert.True(EngineHost.RunUntil(() => GameObject.Find("LoadingAnimation") == null && InitializationManager.Instance.IsReady()));
+		WaitForSave();
 	}
 
 	public static T Popup<T>(string name) where T : Component

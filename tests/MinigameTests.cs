@@ -82,15 +82,12 @@ public class MinigameTests
 			Game.Transition("WorldSelectorScene");
 			playerManager.SetCurrentMachine("MACHINE_02");
 			Game.Transition("MainScene");
-			EngineHost.RunFrames(2);
 			string[] other = Layout(Items());
 			AssertContentOf("MACHINE_02", Items());
 			Game.Transition("WorldSelectorScene");
-			Game.WaitForSave();
 			Assert.Equal(other, Saved(playerManager, "MACHINE_02"));
 			Assert.Equal(layout, Saved(playerManager, "MACHINE_01"));
 			Game.Transition("MainScene");
-			EngineHost.RunFrames(2);
 			Assert.Equal(other, Layout(Items()));
 
 			playerManager.SetCurrentMachine("MACHINE_01");

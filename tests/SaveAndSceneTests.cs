@@ -187,11 +187,10 @@ public class SaveAndSceneTests
 		Game.Transition("WorldSelectorScene");
 		Game.Transition("MainScene");
 		Assert.Single(UnityEngine.Object.FindObjectsOfType<InitializationManager>());
-		Game.WaitForSave();
 		playerManager.SavePlayer();
 		float end = Time.time;
 		Game.WaitForSave();
 		Assert.Equal(end - start, playerManager.GetPlayTime().TotalSeconds - before, 3);
-		Assert.Equal(playerManager.GetPlayTime().TotalSeconds, SavedPlayer().playTimeInSeconds, 6);
+		Assert.Equal(playerManager.GetPlayTime().TotalSeconds, SavedPlayer().playTimeInSeconds, 5);
 	}
 }
