@@ -120,7 +120,6 @@ public static class GameScenes
 	static void BuildCamera()
 	{
 		Camera camera = new GameObject("Main Camera").AddComponent<Camera>();
-		camera.orthographic = true;
 		camera.orthographicSize = 5f;
 	}
 
