@@ -52,11 +52,11 @@ public class EggTime : BaseDAO
 	}
 
 	/// <summary>
-	/// Thresholds are appended to a static list that is never cleared and is shared by every
-	/// machine, so the returned list also holds values found for machines queried earlier.
+	/// The static list is cleared first, so it holds only this machine's thresholds.
 	/// </summary>
 	public static List<int> GetUnlockedAmountList(string machineId)
 	{
+		unlockedAmount.Clear();
 		var eggTimesPerMachine = eggTimes.Where(x => x.machineId == machineId).ToList();
 		foreach (var eggTime in eggTimesPerMachine)
 		{

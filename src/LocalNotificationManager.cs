@@ -222,8 +222,7 @@ public class LocalNotificationManager : Singleton<LocalNotificationManager>
 
 	private void OnPause()
 	{
-		// This check compares with lowercase "true", while the guard above compares with "True".
-		if (PlayerPrefs.GetString("localNotification", "true") == "true") {
+		if (PlayerPrefs.GetString("localNotification", "True") == "True") {
 			this.SetupEggNotification();
 			this.SetupResetMachineContentNotification();
 			this.SetupRetentionNotification();

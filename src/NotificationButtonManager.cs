@@ -77,9 +77,7 @@ public class NotificationButtonManager : Singleton<NotificationButtonManager>
 		// Clearing ANY_NOTIFICATION only clears it when no other button flag remains set.
 		if (button == NotifyButtons.ANY_NOTIFICATION) {
 			this.SpecialRemoveNotify();
-		}
-
-		if (this.NotifiedButtons.ContainsKey(button)) {
+		} else if (this.NotifiedButtons.ContainsKey(button)) {
 			this.NotifiedButtons[button] = false;
 			Singleton<NotifyIndicatorManager>.Instance.Remove(button.ToString());
 			this.SpecialRemoveNotify();

@@ -78,6 +78,7 @@ public class NotifyController: MonoBehaviour
     {
         if (NotificationButtonManager.Instance != null)
         {
+            NotificationButtonManager.Instance.OnNotifyButton -= Notify;
             NotificationButtonManager.Instance.OnSpecialNotifyButton -= SpecialNotify;
         }
     }

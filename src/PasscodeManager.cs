@@ -57,7 +57,7 @@ public class PasscodeManager : Singleton<PasscodeManager>
 
 		if (Utils.CheckForInternetConnection() == true) {
 			Debug.Log(this.codesUri);
-			string url = string.Format(this.codesUri, AppConfig.GameName, SystemInfo.deviceUniqueIdentifier, passcode);
+			string url = string.Format(this.codesUri, AppConfig.GameName, SystemInfo.deviceUniqueIdentifier, Uri.EscapeDataString(passcode));
 			Singleton<Bow3WebClient>.Instance.GetResource(url, delegate(WWW res) {
 				if (Bow3WebClient.IsResponseValid(res.text)) {
 					Debug.Log("Valid");

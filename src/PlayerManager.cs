@@ -384,7 +384,7 @@ public class PlayerManager : Singleton<PlayerManager>
 		if (this.player.elementsInSlot[index] != null)
 		{
 			this.player.elementsInSlot[index].time = time;
-			this.SavePlayer();
+			if (saving) this.SavePlayer();
 		}
 		else
 		{

@@ -48,8 +48,7 @@ public class PopupCollectionContentController : PopupBaseController
     GameObject shelfPrefab = null;
 
     /// <summary>
-    /// An empty or null id means the current machine; the owned count is always taken for the
-    /// current machine.
+    /// An empty or null id means the current machine.
     /// </summary>
     public void Init(string machineId = null)
     {
@@ -58,7 +57,7 @@ public class PopupCollectionContentController : PopupBaseController
             machineId = PlayerManager.Instance.GetCurrentMachine();
         }
         int totalToysAmount =  ToyManager.Instance.GetAllToys(machineId).Count;
-        int ownedToysAmount = PlayerManager.Instance.GetcollectedToys(PlayerManager.Instance.GetCurrentMachine()).Count;
+        int ownedToysAmount = PlayerManager.Instance.GetcollectedToys(machineId).Count;
 
         Init(totalToysAmount, ownedToysAmount);
     }
@@ -106,9 +105,16 @@ public class PopupCollectionContentController : PopupBaseController
         }
 
         // currentPage is kept from the previous visit, so reopening returns to the same page if it
-        // still exists.
+        // still exists, else to the first; with no toys there is no page to show.
+        if (currentPage > amountOfPages)
+        {
+            currentPage = 1;
+        }
         ShowAvailablePages(0, amountOfPages, currentPage);
-        ShowPageToys(currentPage);
+        if (amountOfPages > 0)
+        {
+            ShowPageToys(currentPage);
+        }
     }
 
     /// <summary>

@@ -88,7 +88,7 @@ public class Reward : BaseDAO {
 		List<Reward> returnList = new List<Reward>();
 		// Draws without replacement: each pick is removed, so one reward never repeats in a
 		// result.
-		for (; amount >0; amount--) {
+		for (; amount >0 && auxList.Count > 0; amount--) {
 			List<int> auxWeight = auxList.Select(x => x.weight).ToList();
 			// Weights are rebuilt after every removal so the index matches the shrunken list.
 			// Example: weights 5,3,2 sum to 10; after taking index 0, they become 3,2 with sum 5.

@@ -41,6 +41,7 @@ public class RewardManager : Singleton<RewardManager>
 		bool showedFirstItem = false;
 		Action action = null;
 		foreach (Reward reward in rewards) {
+			action = null;
 			switch (reward.type) {
 			case "COINS":
 				// Catalogue amount times the quantity: a 50-coin item with quantity 3 gives 150.
@@ -72,8 +73,7 @@ public class RewardManager : Singleton<RewardManager>
 				break;
 			}
 
-			// action is never reset inside the loop, so an unknown type repeats the previous
-			// reward's action.
+			// An unknown type leaves action null and grants nothing.
 			if (action != null) {
 				if (showedFirstItem == true) {
 					queue.Add(action);

@@ -75,12 +75,11 @@ public class Toy : BaseDAO
 	}
 
 	/// <summary>
-	/// The refetch runs only when the cache already holds entries. Because the dedupe list stops
-	/// repeats, refetching keeps the lists unchanged but repeats every lookup.
+	/// Fetches only while the cache is empty, for example when PreFetch has not run.
 	/// </summary>
 	public static List<Toy> GetAllToysPerMachine(string machineId)
 	{
-		if (toysPerMachine.Count > 0)
+		if (toysPerMachine.Count == 0)
 		{
 			FetchToysPerMachine();
 		}

@@ -33,6 +33,7 @@ public class WorldSelectMachineController : MonoBehaviour
 	int currentSelectedMachineIndex=-1;
 
 	bool buttonsLocked=true;
+	float paperScaleY=-1;
 
 	IEnumerator Start ()
 	{
@@ -153,8 +154,11 @@ public class WorldSelectMachineController : MonoBehaviour
 	void ChangeMachineNameInPaper(string machineId){
 
 		// Squashes the label to zero height, swaps the text while it is hidden, then restores the
-		// original scale; each half takes 0.15s.
-		float originalScaleY=paperCanvas.transform.localScale.y;
+		// original scale, read before the first animation; each half takes 0.15s.
+		if (paperScaleY < 0) {
+			paperScaleY = paperCanvas.transform.localScale.y;
+		}
+		float originalScaleY=paperScaleY;
 		Sequence seq = DOTween.Sequence ();
 		seq.SetLoops (1);
 		seq.Append (paperCanvas.transform.DOScaleY (0, 0.15f).SetEase (Ease.InOutBounce).OnComplete(delegate {

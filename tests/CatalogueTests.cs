@@ -20,9 +20,11 @@ public class CatalogueTests
 		Assert.Equal(new[] { "EGG_02_COMMON", "EGG_02_RARE", "EGG_02_EPIC", "EGG_02_LEGENDARY" }, ContentData.GetContentForMachineByType("MACHINE_02", "EGG").Select(c => c.entityId));
 		Assert.Equal(30, EggTime.GetEggTimeByAmountAndRarity(5, "COMMON").time);
 		Assert.Equal(60, EggTime.GetEggTimeByAmountAndRarity(4, "COMMON").time);
+		Assert.Equal(60, EggTime.GetEggTimeByAmountAndRarity(6, "COMMON", "MACHINE_03").time);
 		Assert.Equal("MACHINE_01", Machine.GetMachineByUnlockToys().id);
 		Assert.Equal(Enumerable.Range(25, 8).Select(i => "TOY_" + i), Toy.GetAllToysPerMachine("MACHINE_02").Select(t => t.id));
 		Assert.Empty(Toy.GetAllToysPerMachine("MACHINE_99"));
+		Assert.Same(Toy.GetAllToysPerMachine("MACHINE_02"), Toy.GetAllToysPerMachine("MACHINE_02"));
 	}
 
 	[Fact]

@@ -261,7 +261,9 @@ public class ManagerTests : IClassFixture<CodeServerFixture>
 		pm.UnlockSlot();
 		pm.GrantEgg("EGG_01_COMMON", 0, 120);
 		pm.SetTimerForEggAtIndex(0, DateTime.Now.AddHours(2));
+		PlayerPrefs.SetString("localNotification", "True");
 		EngineHost.SendApplicationPause(true);
+		PlayerPrefs.DeleteKey("localNotification");
 		double untilMidnight = Math.Round((DateTime.Today.AddDays(1) - DateTime.Now).TotalMinutes);
 		double[] expected = { 120, 840, 1560, 1, 721, 1440, 4320, untilMidnight, 1, 960, 2880 };
 		Assert.Equal(expected.OrderBy(m => m), Device.Scheduled.Select(n => Math.Round(n.Delay.TotalMinutes)).OrderBy(m => m));

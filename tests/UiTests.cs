@@ -82,6 +82,16 @@ public class UiTests
 		EngineHost.RunFrame();
 		Assert.Equal(new[] { true, false }, Children<PageButtonController>(content.transform.Find("Panel/pageButtonsContainer")).Select(p => p.pageButton.enabled));
 		content.HidePopup();
+		pm.SetCurrentMachine("MACHINE_02");
+		try {
+			OpenCollection();
+			Assert.False(Assert.Single(Children<PageButtonController>(content.transform.Find("Panel/pageButtonsContainer"))).pageButton.enabled);
+			Assert.Equal(8, shelf.childCount);
+			content.HidePopup();
+		} finally {
+			pm.SetCurrentMachine("MACHINE_01");
+			Game.WaitForSave();
+		}
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

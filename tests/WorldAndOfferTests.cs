@@ -55,6 +55,10 @@ public class WorldAndOfferTests
 		Assert.NotEqual(0f, island.localEulerAngles.z);
 		EngineHost.RunFrames(20);
 		Assert.Equal(0f, island.localEulerAngles.z);
+		select.OnRightButtonPressed();
+		EngineHost.RunFrames(4);
+		Press(select.OnLeftButtonPressed);
+		Assert.Equal(1f, select.transform.Find("paperCanvas").localScale.y);
 		Press(select.OnRightButtonPressed);
 		Assert.Equal("Toy Harbor", Text(select, "machineNameText"));
 
