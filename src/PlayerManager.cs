@@ -94,7 +94,7 @@ public class PlayerManager : Singleton<PlayerManager>
 			player = new PlayerData();
 		} else
         {
-			player.tutorialStep = 7;
+			player.tutorialStep = (int)Tutorial.DONE;
 		}
 
 		EnsureDailyTasks();
@@ -1016,11 +1016,11 @@ public class PlayerManager : Singleton<PlayerManager>
 	/// </summary>
 	public bool IsTutorialDone()
     {
-		if (player.tutorialDone == true && player.tutorialStep < 7)
+		if (player.tutorialDone == true && player.tutorialStep < (int)Tutorial.DONE)
         {
-			player.tutorialStep = 7;
+			player.tutorialStep = (int)Tutorial.DONE;
         }
-		return player.tutorialStep == 7 || player.tutorialDone;
+		return player.tutorialStep == (int)Tutorial.DONE || player.tutorialDone;
 	}
 
 	public bool IsTutorialReadyForMachineCleaned()
@@ -1073,7 +1073,7 @@ public class PlayerManager : Singleton<PlayerManager>
 	public void TutorialDone()
 	{
 		player.tutorialDone = true;
-		player.tutorialStep = 7;
+		player.tutorialStep = (int)Tutorial.DONE;
 		if (this.OnTutorialDone != null)
 		{
 			this.OnTutorialDone.Invoke();

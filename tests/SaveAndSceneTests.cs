@@ -20,7 +20,7 @@ public class SaveAndSceneTests
 		PlayerData cloud = new PlayerData();
 		cloud.coins = coins;
 		cloud.tutorialDone = true;
-		cloud.tutorialStep = 7;
+		cloud.tutorialStep = (int)Tutorial.DONE;
 		cloud.LastSavedTime = lastSaved;
 		return JsonConvert.SerializeObject(cloud);
 	}
