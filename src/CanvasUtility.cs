@@ -19,8 +19,6 @@ public static class CanvasUtility
         
         // Shifts to centre-anchored canvas units: on an 800-wide canvas, viewport x 0.75 gives
         // 0.75*800 - 400 = 200.
-        Vector2 vector2 = new Vector2((ViewPortPosition.x * canvasRect.sizeDelta.x) - (canvasRect.sizeDelta.x * 0.5f), (ViewPortPosition.y * canvasRect.sizeDelta.y) - (canvasRect.sizeDelta.y * 0.5f));
-        
-        return vector2;
+        return new Vector2((ViewPortPosition.x * canvasRect.sizeDelta.x) - (canvasRect.sizeDelta.x * 0.5f), (ViewPortPosition.y * canvasRect.sizeDelta.y) - (canvasRect.sizeDelta.y * 0.5f));
     }
 }

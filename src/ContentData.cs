@@ -56,8 +56,7 @@ public class ContentData : BaseDAO
         Machine machine = Machine.Create(DAO.SearchInsideCategoryByField("Areas", "Machine", "id", machineId));
         // Content records are matched on their own id against the machine's contentDataId, so
         // every entry of one machine's content shares that id.
-        List<ContentData> contentData = ContentData.Create(DAO.SearchInsideCategoryByFieldList("Areas", "ContentData", "id", machine.contentDataId));    
-        return contentData;
+        return ContentData.Create(DAO.SearchInsideCategoryByFieldList("Areas", "ContentData", "id", machine.contentDataId));
     }
    
     

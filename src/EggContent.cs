@@ -89,8 +89,7 @@ public class EggContent : BaseDAO
 	{
 		// An egg id that matches no row is passed straight into Egg.Create.
 		var egg = Egg.Create(DAO.SearchInsideCategoryByField("Items", "Egg", "id", eggId));
-		var data = Create(DAO.SearchInsideCategoryByFieldList("Items", "EggContent", "eggContentId", egg.contentId));
-		return data;
+		return Create(DAO.SearchInsideCategoryByFieldList("Items", "EggContent", "eggContentId", egg.contentId));
 	}
 
 	public static int GetAmountOfContentForEgg(string eggId)

@@ -28,7 +28,7 @@ public class NotifyIndicatorManager : Singleton<NotifyIndicatorManager>
 	{
 		// The enum name, for example "CHECKLIST", must match an IndicatorIcons id; names with no
 		// icon are ignored.
-		string id = (string) System.Enum.GetName(button.GetType(), button);
+		string id = System.Enum.GetName(button.GetType(), button);
 		if (this.IndicatorIconsAvailable.ContainsKey(id)) {
 			IndicatorIcons ii = this.IndicatorIconsAvailable[id];
 			// An entry holding a destroyed object compares equal to null in Unity, so the icon is

@@ -133,7 +133,7 @@ public class PlayerManager : Singleton<PlayerManager>
 
 	public void SavePlayer()
 	{
-		var savePlayerCoroutine = this.StartCoroutine(this._SavePlayer());
+		this.StartCoroutine(this._SavePlayer());
 	}
 
 	CielaSpike.Task task;
@@ -189,9 +189,8 @@ public class PlayerManager : Singleton<PlayerManager>
 	/// </summary>
 	public void SavePlayer(string json)
     {
-		string jsonAAA = json;
 		this.json = json;
-		File.WriteAllText(pathToPlayerJSON, AES.Encrypt(jsonAAA, aesPass, null, null));
+		File.WriteAllText(pathToPlayerJSON, AES.Encrypt(json, aesPass, null, null));
 		this.task = null;
     }
 
@@ -525,7 +524,7 @@ public class PlayerManager : Singleton<PlayerManager>
 	{
 		if (this.player.elementsInSlot.Count > index)
 		{
-			return (!(this.player.elementsInSlot[index] != null)) ? null : this.player.elementsInSlot[index];
+			return this.player.elementsInSlot[index];
 		}
 		return null;
 	}
@@ -567,8 +566,7 @@ public class PlayerManager : Singleton<PlayerManager>
 		// The first visit to a machine records a reset, which starts its reset timer.
 		if (!HasTimeOfLastReset(machineId))
         {
-			var id = machineId;
-			AddMachineResets(true, id);
+			AddMachineResets(true, machineId);
         }
 
 		this.player.currentMachine = machineId;
@@ -709,7 +707,7 @@ public class PlayerManager : Singleton<PlayerManager>
 		{
 			return -1f;
 		}
-		return (float)(this.player.elementsInSlot[index].time - DateTime.Now).TotalSeconds / (float)time;
+		return (float)(this.player.elementsInSlot[index].time - DateTime.Now).TotalSeconds / time;
 	}
 
 	/// <summary>
@@ -838,7 +836,7 @@ public class PlayerManager : Singleton<PlayerManager>
 		var machines = DAO.GetAllFromCategoryName("Areas", "ResetContentTime");
 
 		int seconds = -1;
-		foreach (JsonData item in (IEnumerable)machines)
+		foreach (JsonData item in machines)
         {
 			var amountOfResets = int.Parse(item["amountOfResets"].ToString());
 			if (machineResets >= amountOfResets)

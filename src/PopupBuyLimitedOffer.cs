@@ -113,13 +113,13 @@ public class PopupBuyLimitedOffer : PopupBaseController
     public void BuyOffer()
     {
         Util.ToggleBlockUI();
-        IAPController.Instance.BuyConsumable(item.id, new System.Action(() =>
+        IAPController.Instance.BuyConsumable(item.id, () =>
         {
             ToggleVisibility();
             limitedOfferButton.SetActive(false);
             NotificationButtonManager.Instance.RemoveNotify(NotificationButtonManager.NotifyButtons.STARTER_PACK_OFFER);
             Util.ToggleBlockUI();
-        }));
+        });
     }
 
     /// <summary>

@@ -24,8 +24,7 @@ public class TimerBehaviour : MonoBehaviour
 			{
 				return TimeSpan.Zero;
 			}else{
-				TimeSpan remainingTime = whenShouldItFinish - DateTime.Now;
-				return remainingTime;
+				return whenShouldItFinish - DateTime.Now;
 			}
 		}
 	}
@@ -79,7 +78,7 @@ public class TimerBehaviour : MonoBehaviour
 				SetTimerFilling (fillingPercentage);
 			}
             
-			SetTimerText (Util.FormatTime (remainingTimeSpan).ToString ());
+			SetTimerText (Util.FormatTime (remainingTimeSpan));
 			yield return new WaitForSeconds(0.25f);
 
 		}
