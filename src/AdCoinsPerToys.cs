@@ -28,16 +28,16 @@ public class AdCoinsPerToys : BaseDAO {
 	/// the whole list.
 	/// </summary>
 	public static List<AdCoinsPerToys> Create(List<JsonData> passedData ) {
-		List<AdCoinsPerToys> adCoinsPerToysPerToysCount = new List<AdCoinsPerToys>();
+		List<AdCoinsPerToys> list = new List<AdCoinsPerToys>();
 		foreach (JsonData val in passedData) {
-		    adCoinsPerToysPerToysCount.Add(new AdCoinsPerToys { 
+		    list.Add(new AdCoinsPerToys { 
 				data = val, 
 				amountOfToys = val.Keys.Contains("amountOfToys") ? int.Parse(val["amountOfToys"].ToString()) : 0,
 				coinsReward = val.Keys.Contains("coinsReward") ? int.Parse(val["coinsReward"].ToString()) : 0
 			});
 		}
 		// Empty input returns an empty list.
-		return adCoinsPerToysPerToysCount;
+		return list;
 	}
 	
 }

@@ -31,9 +31,9 @@ public class Config : BaseDAO {
 	/// wins.
 	/// </summary>
 	public static List<Config> Create(List<JsonData> passedData ) {
-		List<Config> configsPerKey = new List<Config>();
+		List<Config> list = new List<Config>();
 		foreach (JsonData val in passedData) {
-		    configsPerKey.Add(new Config { 
+		    list.Add(new Config { 
 				data = val, 
 				key = val.Keys.Contains("key") ? val["key"].ToString() : string.Empty,
 				value = val.Keys.Contains("value") ? val["value"].ToString() : string.Empty,
@@ -41,7 +41,7 @@ public class Config : BaseDAO {
 			});
 		}
 		// Missing fields come back as empty strings, never null.
-		return configsPerKey;
+		return list;
 	}	
 
 }

@@ -86,10 +86,10 @@ public class Egg : BaseDAO
     /// </summary>
     public static List<string> GetContentIdForListOfEggs(List<string> eggs)
     {
-        List<string> listByEggType = new List<string>();
+        List<string> contentIds = new List<string>();
         foreach (string item in eggs){
-            listByEggType.Add(Egg.Eggs[item].contentId);
+            contentIds.Add(Egg.Eggs[item].contentId);
         }
-        return listByEggType;
+        return contentIds;
     }
 }

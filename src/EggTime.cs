@@ -60,9 +60,9 @@ public class EggTime : BaseDAO
 		var eggTimesPerMachine = eggTimes.Where(x => x.machineId == machineId).ToList();
 		foreach (var eggTime in eggTimesPerMachine)
 		{
-			var number = eggTime.toysUnlockedAmount;
-			var toyIndex = unlockedAmount.IndexOf(number);
-			if (toyIndex == -1) unlockedAmount.Add(number);
+			var amount = eggTime.toysUnlockedAmount;
+			var amountIndex = unlockedAmount.IndexOf(amount);
+			if (amountIndex == -1) unlockedAmount.Add(amount);
 		}
 
 		return unlockedAmount;

@@ -30,9 +30,9 @@ public class Languages : BaseDAO {
 	/// result.
 	/// </summary>
 	public static List<Languages> Create(List<JsonData> passedData ) {
-		List<Languages> languagesPerLocalization = new List<Languages>();
+		List<Languages> list = new List<Languages>();
 		foreach (JsonData val in passedData) {
-		    languagesPerLocalization.Add(new Languages { 
+		    list.Add(new Languages { 
 				data = val, 
 				localization = val.Keys.Contains("localization") ? val["localization"].ToString() : string.Empty,
 				localization_key = val.Keys.Contains("localization_key") ? val["localization_key"].ToString() : string.Empty,
@@ -41,7 +41,7 @@ public class Languages : BaseDAO {
 		}
 		// Callers matching on localization or localization_key should treat empty strings as
 		// absent.
-		return languagesPerLocalization;
+		return list;
 	}
 	
 }

@@ -62,22 +62,22 @@ public class LocalNotificationManager : Singleton<LocalNotificationManager>
 		// which slot is picked.
 		validPlayerSlots = validPlayerSlots.OrderBy(x => x.time).ToList();
 
-		PlayerSlotContains furthestEggTime = validPlayerSlots[0];
+		PlayerSlotContains furthestEggSlot = validPlayerSlots[0];
 		for (int i = 1; i < validPlayerSlots.Count; i++) {
-			if (validPlayerSlots[i] != null && validPlayerSlots[i].time > furthestEggTime.time) {
-				furthestEggTime = validPlayerSlots[i];
+			if (validPlayerSlots[i] != null && validPlayerSlots[i].time > furthestEggSlot.time) {
+				furthestEggSlot = validPlayerSlots[i];
 			}
 		}
 
 		// Three reminders share the latest slot time: at that time, 12 hours later and 24 hours
 		// later. An egg ending in 2 hours gives delays of 2, 14 and 26 hours.
-		if (furthestEggTime != null) {
+		if (furthestEggSlot != null) {
 			if (this.eggNotifications != null && this.eggNotifications.Count > 0) {
 				int j = this.rnd.Next(this.eggNotifications.Count);
 				// Each reminder picks its own random entry, so the three texts may differ or
 				// repeat.
 				Notification notification = this.eggNotifications[this.rnd.Next(this.eggNotifications.Count)];
-				TimeSpan totalEggTime = furthestEggTime.time - DateTime.Now;
+				TimeSpan totalEggTime = furthestEggSlot.time - DateTime.Now;
 				// Skipped when every slot time is already past, since a zero or negative delay has
 				// nothing to remind about.
 				if (totalEggTime.TotalSeconds > 0) {

@@ -35,9 +35,9 @@ public class Notification : BaseDAO {
 	/// batch.
 	/// </summary>
 	public static List<Notification> Create(List<JsonData> passedData ) {
-		List<Notification> notificationsPerId = new List<Notification>();
+		List<Notification> list = new List<Notification>();
 		foreach (JsonData val in passedData) {
-		    notificationsPerId.Add(new Notification { 
+		    list.Add(new Notification { 
 				data = val, 
 				id = val.Keys.Contains("id") ? val["id"].ToString() : string.Empty,
 				type = val.Keys.Contains("type") ? val["type"].ToString() : string.Empty,
@@ -47,7 +47,7 @@ public class Notification : BaseDAO {
 			});
 		}
 		// Duplicate ids are kept as separate entries.
-		return notificationsPerId;
+		return list;
 	}
 	
 }

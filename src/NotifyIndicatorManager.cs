@@ -13,10 +13,10 @@ public class NotifyIndicatorManager : Singleton<NotifyIndicatorManager>
 	public void Init(Transform container)
 	{
 		this.container = container;
-		List<IndicatorIcons> iis = IndicatorIcons.Create(DAO.GetAllFromCategoryNameList("MainScene", "IndicatorIcons"));
+		List<IndicatorIcons> icons = IndicatorIcons.Create(DAO.GetAllFromCategoryNameList("MainScene", "IndicatorIcons"));
 		this.IndicatorIconsAvailable.Clear();
-		foreach (IndicatorIcons i in iis) {
-			this.IndicatorIconsAvailable.Add(i.id, i);
+		foreach (IndicatorIcons icon in icons) {
+			this.IndicatorIconsAvailable.Add(icon.id, icon);
 		}
 
 		// Removes the handler first so calling Init again does not subscribe twice.
@@ -30,27 +30,27 @@ public class NotifyIndicatorManager : Singleton<NotifyIndicatorManager>
 		// icon are ignored.
 		string id = System.Enum.GetName(button.GetType(), button);
 		if (this.IndicatorIconsAvailable.ContainsKey(id)) {
-			IndicatorIcons ii = this.IndicatorIconsAvailable[id];
+			IndicatorIcons icon = this.IndicatorIconsAvailable[id];
 			// An entry holding a destroyed object compares equal to null in Unity, so the icon is
 			// instantiated again.
-			if (this.IndicatorIconsAvailableGO.ContainsKey(ii.id) && this.IndicatorIconsAvailableGO[ii.id] == null) {
-				this.IndicatorIconsAvailableGO[ii.id] = Instantiate(Resources.Load(ii.prefab) as GameObject, this.container, false);
-			} else if (!this.IndicatorIconsAvailableGO.ContainsKey(ii.id)) {
-				this.IndicatorIconsAvailableGO.Add(ii.id, Instantiate(Resources.Load(ii.prefab) as GameObject, this.container, false));
+			if (this.IndicatorIconsAvailableGO.ContainsKey(icon.id) && this.IndicatorIconsAvailableGO[icon.id] == null) {
+				this.IndicatorIconsAvailableGO[icon.id] = Instantiate(Resources.Load(icon.prefab) as GameObject, this.container, false);
+			} else if (!this.IndicatorIconsAvailableGO.ContainsKey(icon.id)) {
+				this.IndicatorIconsAvailableGO.Add(icon.id, Instantiate(Resources.Load(icon.prefab) as GameObject, this.container, false));
 			}
 
-			this.IndicatorIconsAvailableGO[ii.id].SetActive(true);
+			this.IndicatorIconsAvailableGO[icon.id].SetActive(true);
 		}
 	}
 
 	/// <summary>
 	/// The key must be the enum name, as passed by NotificationButtonManager.RemoveNotify.
 	/// </summary>
-	public void Remove(string go)
+	public void Remove(string buttonName)
 	{
-		if (this.IndicatorIconsAvailableGO.ContainsKey(go)) {
-			Destroy(this.IndicatorIconsAvailableGO[go]);
-			this.IndicatorIconsAvailableGO.Remove(go);
+		if (this.IndicatorIconsAvailableGO.ContainsKey(buttonName)) {
+			Destroy(this.IndicatorIconsAvailableGO[buttonName]);
+			this.IndicatorIconsAvailableGO.Remove(buttonName);
 		}
 	}
 

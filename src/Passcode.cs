@@ -32,9 +32,9 @@ public class Passcode : BaseDAO {
 	/// which row applies.
 	/// </summary>
 	public static List<Passcode> Create(List<JsonData> passedData ) {
-		List<Passcode> passcodesPerPasscode = new List<Passcode>();
+		List<Passcode> list = new List<Passcode>();
 		foreach (JsonData val in passedData) {
-		    passcodesPerPasscode.Add(new Passcode { 
+		    list.Add(new Passcode { 
 				data = val, 
 				passcode = val.Keys.Contains("passcode") ? val["passcode"].ToString() : string.Empty,
 				gives = val.Keys.Contains("gives") ? val["gives"].ToString() : string.Empty,
@@ -43,7 +43,7 @@ public class Passcode : BaseDAO {
 			});
 		}
 		// amount defaults to 0 when missing; a non-integer amount throws.
-		return passcodesPerPasscode;
+		return list;
 	}
 	
 }

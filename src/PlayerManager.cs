@@ -230,13 +230,13 @@ public class PlayerManager : Singleton<PlayerManager>
 		if (File.Exists(pathToPlayerJSON))
 		{
 			// Migrating players from version 1
-			string firstLineOfJson = File.ReadAllText(pathToPlayerJSON);
+			string savedText = File.ReadAllText(pathToPlayerJSON);
 			
 			// An unencrypted save always starts with "{". It is rewritten encrypted first, so the
 			// decrypt below reads the new file.
-			if (firstLineOfJson.StartsWith("{"))
+			if (savedText.StartsWith("{"))
             {
-				SavePlayer(firstLineOfJson);
+				SavePlayer(savedText);
 				Debug.Log("Migrated!");
             }
 			string str = AES.Decrypt(File.ReadAllText(this.pathToPlayerJSON), this.aesPass, null, null);
@@ -833,10 +833,10 @@ public class PlayerManager : Singleton<PlayerManager>
 	public DateTime? CalculateNextMachineReset()
     {
 		var machineResets = GetCurrentMachineResets();
-		var machines = DAO.GetAllFromCategoryName("Areas", "ResetContentTime");
+		var resetTimes = DAO.GetAllFromCategoryName("Areas", "ResetContentTime");
 
 		int seconds = -1;
-		foreach (JsonData item in machines)
+		foreach (JsonData item in resetTimes)
         {
 			var amountOfResets = int.Parse(item["amountOfResets"].ToString());
 			if (machineResets >= amountOfResets)
@@ -1175,14 +1175,14 @@ public class PlayerManager : Singleton<PlayerManager>
 			return;
         }
 
-		List<Task> task = GetTaskByType(taskType);
+		List<Task> tasks = GetTaskByType(taskType);
 		// A progress value of -1 marks a task type as completed, which stops any more counting for
 		// it.
-		if (player.dailyTasks.ContainsKey(taskType) && player.dailyTasks[taskType] != -1 && task.Count > 0)
+		if (player.dailyTasks.ContainsKey(taskType) && player.dailyTasks[taskType] != -1 && tasks.Count > 0)
 		{
 			bool didCompletedTask = false;
 			player.dailyTasks[taskType] += increase;
-			foreach (Task item in task)
+			foreach (Task item in tasks)
 			{
 				if (player.dailyTasksAssigned.ContainsKey(item.id) && CheckDailyTask(taskType, player.dailyTasksAssigned[item.id]))
 				{

@@ -55,14 +55,14 @@ public class PopupManager : Singleton<PopupManager>
 		return null;
 	}
 
-	public void EnqueuePopup(PopupBaseController go)
+	public void EnqueuePopup(PopupBaseController popup)
 	{
-		this.openedPopups.Add(go);
+		this.openedPopups.Add(popup);
 	}
 
-	public void DequeuePopup(PopupBaseController go)
+	public void DequeuePopup(PopupBaseController popup)
 	{
-		this.openedPopups.Remove(go);
+		this.openedPopups.Remove(popup);
 	}
 
 	/// <summary>

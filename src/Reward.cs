@@ -39,9 +39,9 @@ public class Reward : BaseDAO {
 	}
 	
 	public static List<Reward> Create(List<JsonData> passedData ) {
-		List<Reward> rewardsPerRewardId = new List<Reward>();
+		List<Reward> list = new List<Reward>();
 		foreach (JsonData val in passedData) {
-		    rewardsPerRewardId.Add(new Reward { 
+		    list.Add(new Reward { 
 				data = val, 
 				rewardId = val.Keys.Contains("rewardId") ? val["rewardId"].ToString() : string.Empty,
 				type = val.Keys.Contains("type") ? val["type"].ToString() : string.Empty,
@@ -50,7 +50,7 @@ public class Reward : BaseDAO {
 				quantity = val.Keys.Contains("quantity") ? int.Parse(val["quantity"].ToString()) : 0
 			});
 		}
-		return rewardsPerRewardId;
+		return list;
 	}
 
 	/// <summary>

@@ -28,15 +28,15 @@ public class Route : BaseDAO {
 	/// not merged.
 	/// </summary>
 	public static List<Route> Create(List<JsonData> passedData ) {
-		List<Route> routesPerRoute = new List<Route>();
+		List<Route> list = new List<Route>();
 		foreach (JsonData val in passedData) {
-		    routesPerRoute.Add(new Route { 
+		    list.Add(new Route { 
 				data = val, 
 				route = val.Keys.Contains("route") ? val["route"].ToString() : string.Empty,
 				uri = val.Keys.Contains("uri") ? val["uri"].ToString() : string.Empty
 			});
 		}
-		return routesPerRoute;
+		return list;
 	}
 	
 }

@@ -35,9 +35,9 @@ public class Task : BaseDAO {
 	}
 
 	public static List<Task> Create(List<JsonData> passedData ) {
-		List<Task> tasksPerId = new List<Task>();
+		List<Task> list = new List<Task>();
 		foreach (JsonData val in passedData) {
-			tasksPerId.Add(new Task { 
+			list.Add(new Task { 
 				data = val, 
 				id = val.Keys.Contains("id") ? val["id"].ToString() : string.Empty,
 				taskType = val.Keys.Contains("taskType") ? val["taskType"].ToString() : string.Empty,
@@ -47,7 +47,7 @@ public class Task : BaseDAO {
 				rewardAmount = val.Keys.Contains("rewardAmount") ? int.Parse(val["rewardAmount"].ToString()) : 0
 			});
 		}
-		return tasksPerId;
+		return list;
 	}
 
 	/// <summary>

@@ -31,9 +31,9 @@ public class TaskTypeConfig : BaseDAO {
 	/// One record per row, in input order, with no merging of duplicates.
 	/// </summary>
 	public static List<TaskTypeConfig> Create(List<JsonData> passedData ) {
-		List<TaskTypeConfig> taskTypeConfigsPerTaskType = new List<TaskTypeConfig>();
+		List<TaskTypeConfig> list = new List<TaskTypeConfig>();
 		foreach (JsonData val in passedData) {
-		    taskTypeConfigsPerTaskType.Add(new TaskTypeConfig { 
+		    list.Add(new TaskTypeConfig { 
 				data = val, 
 				taskType = val.Keys.Contains("taskType") ? val["taskType"].ToString() : string.Empty,
 				title = val.Keys.Contains("title") ? val["title"].ToString() : string.Empty,
@@ -43,7 +43,7 @@ public class TaskTypeConfig : BaseDAO {
 		}
 		// A lookup by taskType must decide which duplicate wins; every missing field is an empty
 		// string.
-		return taskTypeConfigsPerTaskType;
+		return list;
 	}
 	
 }

@@ -29,9 +29,9 @@ public class TaskTypeLangString : BaseDAO {
 	/// Rows are kept in order with no duplicate handling.
 	/// </summary>
 	public static List<TaskTypeLangString> Create(List<JsonData> passedData ) {
-		List<TaskTypeLangString> taskTypeLangStringsPerTaskType = new List<TaskTypeLangString>();
+		List<TaskTypeLangString> list = new List<TaskTypeLangString>();
 		foreach (JsonData val in passedData) {
-		    taskTypeLangStringsPerTaskType.Add(new TaskTypeLangString { 
+		    list.Add(new TaskTypeLangString { 
 				data = val, 
 				taskType = val.Keys.Contains("taskType") ? val["taskType"].ToString() : string.Empty,
 				title = val.Keys.Contains("title") ? val["title"].ToString() : string.Empty,
@@ -39,7 +39,7 @@ public class TaskTypeLangString : BaseDAO {
 			});
 		}
 		// Empty input gives an empty list; a missing field becomes an empty string, never null.
-		return taskTypeLangStringsPerTaskType;
+		return list;
 	}
 	
 }

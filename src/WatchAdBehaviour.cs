@@ -65,12 +65,12 @@ public class WatchAdBehaviour : MonoBehaviour
         WatchAd(int.Parse(Config.Create(DAO.SearchInsideCategoryByField("Parameters", "Config", "key", "coins_per_ad")).value));
     }
 
-	public void WatchAd(System.Action<bool> onWatchingAddHandler){
+	public void WatchAd(System.Action<bool> onWatchingAdHandler){
 		// When no ad is ready, the handler, or failing that the shared callback, gets false and
 		// the UI is not blocked.
 		if (!Singleton<AdManager>.Instance.IsReady()) {
-			if (onWatchingAddHandler != null) {
-				onWatchingAddHandler (false);
+			if (onWatchingAdHandler != null) {
+				onWatchingAdHandler (false);
 			} else if (callback != null) {
 				callback (false);
 			}
@@ -80,8 +80,8 @@ public class WatchAdBehaviour : MonoBehaviour
 		// so both toggles must stay paired.
 		Util.ToggleBlockUI ();
 		Singleton<AdManager>.Instance.RewardWithAd (delegate(bool result) {
-			if (onWatchingAddHandler != null) {
-				onWatchingAddHandler (result);
+			if (onWatchingAdHandler != null) {
+				onWatchingAdHandler (result);
 			} else if (callback != null) {
 				callback (result);
 			}

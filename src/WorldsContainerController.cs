@@ -49,9 +49,9 @@ public class WorldsContainerController : MonoBehaviour
 
 		if (index + 1 < machineIslandsObjects.Count) {
 			for (int i = index + 1; i < machineIslandsObjects.Count; i++) {
-				GameObject islandLeft = machineIslandsObjects [i];
-				if (islandLeft != null) {
-					islandLeft.transform.localEulerAngles = new Vector3 (0, 0, -90);
+				GameObject islandRight = machineIslandsObjects [i];
+				if (islandRight != null) {
+					islandRight.transform.localEulerAngles = new Vector3 (0, 0, -90);
 				}
 			}
 		}
@@ -85,9 +85,9 @@ public class WorldsContainerController : MonoBehaviour
 		GameObject islandCurrentlySelected = machineIslandsObjects [selectedIndex];
 		GameObject islandTargeted = machineIslandsObjects [index];
 		// The enum value is used directly as the exit angle in degrees.
-		float directionIntValue = (float)directionForGoingOut;
+		float exitAngle = (float)directionForGoingOut;
 
-		islandCurrentlySelected.transform.DOLocalRotate (new Vector3 (0, 0, directionIntValue), animationDuration).SetEase (animationEase);
+		islandCurrentlySelected.transform.DOLocalRotate (new Vector3 (0, 0, exitAngle), animationDuration).SetEase (animationEase);
 		islandTargeted.transform.DOLocalRotate (Vector3.zero, animationDuration).SetEase (animationEase).OnComplete (delegate {
 			isAnimating = false;
 		});
@@ -102,13 +102,13 @@ public class WorldsContainerController : MonoBehaviour
 	{
 		// Wobbles the current island 9 degrees one way, then 9 the other, then back to 0, each
 		// step taking duration/3.5, about 0.083s at the default 0.29s.
-		float directionNumberContainer = direction == IslandMovementDirection.RIGHT ? 1 : -1;
+		float directionSign = direction == IslandMovementDirection.RIGHT ? 1 : -1;
 		GameObject islandContainer = machineIslandsObjects [selectedIndex];
 
 		Sequence seq = DOTween.Sequence ();
 		seq.SetLoops (1);
-		seq.Append (islandContainer.transform.DOLocalRotate (new Vector3 (0, 0, 9 * directionNumberContainer), animationDuration / 3.5f).SetEase (Ease.InOutBounce));
-		seq.Append (islandContainer.transform.DOLocalRotate (new Vector3 (0, 0, 9 * -directionNumberContainer), animationDuration / 3.5f).SetEase (Ease.InOutBounce));
+		seq.Append (islandContainer.transform.DOLocalRotate (new Vector3 (0, 0, 9 * directionSign), animationDuration / 3.5f).SetEase (Ease.InOutBounce));
+		seq.Append (islandContainer.transform.DOLocalRotate (new Vector3 (0, 0, 9 * -directionSign), animationDuration / 3.5f).SetEase (Ease.InOutBounce));
 		seq.Append (islandContainer.transform.DOLocalRotate (new Vector3 (0, 0, 0), animationDuration / 3.5f).SetEase (Ease.InOutBounce));
 
 		seq.Play ();
