@@ -6,7 +6,7 @@ public class AdCoinsManager : Singleton<AdCoinsManager>
 	/// </summary>
 	public int GetCoinsForFlyingAd()
 	{
-		int toys = Singleton<PlayerManager>.Instance.GetcollectedToys().Count;
+		int toys = Singleton<PlayerManager>.Instance.GetCollectedToys().Count;
 		int coins = 0;
 		foreach (AdCoinsPerToys row in AdCoinsPerToys.Create(DAO.GetAllFromCategoryNameList("Parameters", "AdCoinsPerToys"))) {
 			if (row.amountOfToys <= toys) {

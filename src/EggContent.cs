@@ -85,7 +85,7 @@ public class EggContent : BaseDAO
 		}
 	}
 
-	public static List<EggContent> GetContetnOfEgg(string eggId)
+	public static List<EggContent> GetContentOfEgg(string eggId)
 	{
 		// An egg id that matches no row is passed straight into Egg.Create.
 		var egg = Egg.Create(DAO.SearchInsideCategoryByField("Items", "Egg", "id", eggId));
@@ -94,7 +94,7 @@ public class EggContent : BaseDAO
 
 	public static int GetAmountOfContentForEgg(string eggId)
 	{
-		return GetContetnOfEgg(eggId).Count;
+		return GetContentOfEgg(eggId).Count;
 	}
 
 	public static Dictionary<string, List<EggContent>> GetContentOfAllEgg()
@@ -109,7 +109,7 @@ public class EggContent : BaseDAO
 		foreach (JsonData item in DAO.GetAllFromCategoryName("Items", "Egg"))
 		{
 			// Dictionary.Add throws if two eggs share an id.
-			dict.Add(item["id"].ToString(), GetContetnOfEgg(item["id"].ToString()));
+			dict.Add(item["id"].ToString(), GetContentOfEgg(item["id"].ToString()));
 		}
 
 		EggContentByEgg = dict;
@@ -129,7 +129,7 @@ public class EggContent : BaseDAO
 		return dict;
 	}
 
-	public static List<EggContent> GetListOfEggcontent(Egg egg)
+	public static List<EggContent> GetListOfEggContent(Egg egg)
 	{
 		return Create(DAO.SearchInsideCategoryByFieldList("Items", "EggContent", "eggContentId", egg.contentId));
 	}
@@ -140,7 +140,7 @@ public class EggContent : BaseDAO
 	/// </summary>
 	public static int GetWeightByEgg(Egg egg)
 	{
-		return GetListOfEggcontent(egg).Sum(x => x.weight);
+		return GetListOfEggContent(egg).Sum(x => x.weight);
 	}
 
 	/// <summary>

@@ -27,11 +27,11 @@ public class HatClickedParticleEmiter : MonoBehaviour {
 
     void OnMouseDown() {
         Emit();
-        ShakeSkale();
+        ShakeScale();
         _audioSource.Play();
     }
 
-    void ShakeSkale() {
+    void ShakeScale() {
         // Finishing any running tween first keeps rapid clicks from stacking shakes and leaving
         // the scale away from rest.
         transform.DOComplete();

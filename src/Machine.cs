@@ -111,7 +111,7 @@ public class Machine : BaseDAO
         // This is the default when no later machine qualifies. It throws
         // ArgumentOutOfRangeException if the list is empty.
         Machine machine = machines[0];
-        int toys = Singleton<PlayerManager>.Instance.GetcollectedToys().Count;
+        int toys = Singleton<PlayerManager>.Instance.GetCollectedToys().Count;
 
         foreach (Machine m in machines)
         {

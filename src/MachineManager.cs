@@ -85,7 +85,7 @@ public class MachineManager : Singleton<MachineManager>
 	{
 		Machine machine = Singleton<MachineManager>.Instance.GetMachine(machineId);
 		int toysToUnlock = machine.toysToUnlockAmount;
-		int ownedToys = Singleton<PlayerManager>.Instance.GetcollectedToys().Count;
+		int ownedToys = Singleton<PlayerManager>.Instance.GetCollectedToys().Count;
 		return ownedToys >= toysToUnlock;
 	}
 
@@ -99,7 +99,7 @@ public class MachineManager : Singleton<MachineManager>
 			return;
 		}
 
-		int ownedToys = Singleton<PlayerManager>.Instance.GetcollectedToys().Count;
+		int ownedToys = Singleton<PlayerManager>.Instance.GetCollectedToys().Count;
 
 		MachineUnlockToast muInfo = MachineUnlockToast.GetMachineUnlockToastByToys(machineId, ownedToys);
 		Debug.Log("NotifyMachineUnlockProgress MachineUnlockToast for " + ownedToys + " let's see! -> " + muInfo);

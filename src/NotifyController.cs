@@ -39,7 +39,7 @@ public class NotifyController: MonoBehaviour
 
         if(this.button == button)
         {
-            ChangeVisiblityContent(true);
+            ChangeVisibilityContent(true);
         }
     }
 
@@ -47,7 +47,7 @@ public class NotifyController: MonoBehaviour
     {
         if (button == NotificationButtonManager.NotifyButtons.ANY_NOTIFICATION)
         {
-            ChangeVisiblityContent(visibility);
+            ChangeVisibilityContent(visibility);
         }
     }
 
@@ -57,10 +57,10 @@ public class NotifyController: MonoBehaviour
     /// </summary>
     void OnEnable()
     {
-        ChangeVisiblityContent(NotificationButtonManager.Instance.HasBeenNotified(button));
+        ChangeVisibilityContent(NotificationButtonManager.Instance.HasBeenNotified(button));
     }
 
-    private void ChangeVisiblityContent(bool visibility)
+    private void ChangeVisibilityContent(bool visibility)
     {
         foreach (Transform notify in transform)
         {
@@ -71,7 +71,7 @@ public class NotifyController: MonoBehaviour
     public void OnClick()
     {
         NotificationButtonManager.Instance.RemoveNotify(button);
-        ChangeVisiblityContent(NotificationButtonManager.Instance.HasBeenNotified(button));
+        ChangeVisibilityContent(NotificationButtonManager.Instance.HasBeenNotified(button));
     }
 
     void OnDestroy()

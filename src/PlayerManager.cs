@@ -481,7 +481,7 @@ public class PlayerManager : Singleton<PlayerManager>
 	/// Skips timers that have already run out. Returns DateTime.MaxValue when no timer is still
 	/// pending.
 	/// </summary>
-	public DateTime GetNextTimerWihtFreeCoins()
+	public DateTime GetNextTimerWithFreeCoins()
     {
 		DateTime currentTime = DateTime.Now;
 
@@ -678,12 +678,12 @@ public class PlayerManager : Singleton<PlayerManager>
 		this.SavePlayer();
 	}
 
-	public List<string> GetcollectedToys()
+	public List<string> GetCollectedToys()
 	{
 		return this.player.collectedToys;
 	}
 
-	public List<string> GetcollectedToys(string machine)
+	public List<string> GetCollectedToys(string machine)
 	{
 		List<Toy> toys = Toy.GetAllToysPerMachine(machine);
 		List<string> collected = new List<string>();
@@ -1088,7 +1088,7 @@ public class PlayerManager : Singleton<PlayerManager>
 		var pendingToysAmountToRate = int.Parse(configRateUs.value);
 		// Shows the prompt at every multiple of the configured count, including when no toys are
 		// collected. A configured value of 0 throws here.
-		var showPopup = GetcollectedToys().Count % pendingToysAmountToRate == 0;
+		var showPopup = GetCollectedToys().Count % pendingToysAmountToRate == 0;
 		return showPopup;
     }
 

@@ -57,7 +57,7 @@ public class PopupCollectionContentController : PopupBaseController
             machineId = PlayerManager.Instance.GetCurrentMachine();
         }
         int totalToysAmount =  ToyManager.Instance.GetAllToys(machineId).Count;
-        int ownedToysAmount = PlayerManager.Instance.GetcollectedToys(machineId).Count;
+        int ownedToysAmount = PlayerManager.Instance.GetCollectedToys(machineId).Count;
 
         Init(totalToysAmount, ownedToysAmount);
     }

@@ -12,7 +12,7 @@ public class PopupWorldLockedController : PopupBaseController
     public void Init(string machineId)
     {
         Machine machine = MachineManager.Instance.GetMachine(machineId);
-        toysAmountText.text = string.Format("{0}/{1}", PlayerManager.Instance.GetcollectedToys().Count, machine.toysToUnlockAmount);
+        toysAmountText.text = string.Format("{0}/{1}", PlayerManager.Instance.GetCollectedToys().Count, machine.toysToUnlockAmount);
         ShowPopup();
     }
 }

@@ -25,7 +25,7 @@ public class ToyCoinsPrizeNotificationController : MonoBehaviour
 			// Removing before adding keeps repeated Init calls from subscribing the handler twice.
 			tb.OnTimerReachedZero -= TimerFinished;
 			tb.OnTimerReachedZero += TimerFinished;
-			DateTime result=Singleton<PlayerManager>.Instance.GetNextTimerWihtFreeCoins ();
+			DateTime result=Singleton<PlayerManager>.Instance.GetNextTimerWithFreeCoins ();
 			// MinValue and MaxValue are treated as no pending timer, so no countdown starts.
 			if(result != DateTime.MaxValue && result != DateTime.MinValue)
 			{

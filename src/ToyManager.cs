@@ -84,7 +84,7 @@ public class ToyManager : Singleton<ToyManager>
         // First get all of the content with type EGG for this specific machine
         List<string> gashaponReferences = Egg.GetContentIdForListOfEggs(ContentData.GetContentForMachineByType(machineId, "EGG").Select(x => x.entityId).ToList());
 
-        List<string> ownedToys = PlayerManager.Instance.GetcollectedToys();
+        List<string> ownedToys = PlayerManager.Instance.GetCollectedToys();
         int ownedForCurrentMachine = 0;
         foreach (string ownedToyId in ownedToys)
         {

@@ -187,7 +187,7 @@ public class WorldSelectMachineController : MonoBehaviour
 		} else {
 			Machine selectedMachine = Singleton<MachineManager>.Instance.GetMachine (machineId);
 			int requiredToys = selectedMachine.toysToUnlockAmount;
-			int currentToys = Singleton<PlayerManager>.Instance.GetcollectedToys ().Count;
+			int currentToys = Singleton<PlayerManager>.Instance.GetCollectedToys ().Count;
 			toysRequiredAmountText.text = string.Format ("{0}/{1}", currentToys, requiredToys);
 			SetToyBarFilling (toysRequiredSlider, (float)currentToys / requiredToys);
 		}

@@ -223,7 +223,7 @@ public class PlayerRulesTests
 			Assert.Equal(new[] { true, false, false, false, false, true, false }, shown);
 			pm.MarkProfileThatRatedUs();
 			Assert.False(pm.ShowRateUs());
-			pm.GetcollectedToys().RemoveAt(5);
+			pm.GetCollectedToys().RemoveAt(5);
 			Assert.False(pm.ShowRateUs());
 		} finally {
 			PopupManager.Instance.CloseAllPopups();

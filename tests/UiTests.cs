@@ -52,7 +52,7 @@ public class UiTests
 		} finally {
 			pm.OnNewToyUnlockedInMachine -= onUnlock;
 		}
-		Assert.Equal(new[] { "TOY_21" }, pm.GetcollectedToys());
+		Assert.Equal(new[] { "TOY_21" }, pm.GetCollectedToys());
 		Assert.Equal(new[] { "MACHINE_01" }, unlockedIn);
 		Assert.Equal(new KeyValuePair<string, int>("LEADERBOARD_TOYS", 1), Assert.Single(GooglePlayManager.ReportedScores));
 		Assert.Equal(new[] { "ACH_TOYS_01" }, GooglePlayManager.UnlockedAchievements);
@@ -105,7 +105,7 @@ public class UiTests
 		Assert.False(Shown("ToyCoinsIndicator/ToysWithPrizes"));
 		Toy toy = ToyManager.Instance.GetToy("TOY_01");
 		pm.GrantItem(toy.id);
-		DateTime next = pm.GetNextTimerWihtFreeCoins();
+		DateTime next = pm.GetNextTimerWithFreeCoins();
 		Assert.InRange((next - DateTime.Now).TotalSeconds, 58, 60);
 		Assert.False(pm.ToyHasFreeCoins(toy));
 
@@ -118,13 +118,13 @@ public class UiTests
 			return Shown("ToyCoinsIndicator/ToysWithPrizes");
 		}, 1000));
 		Assert.True(pm.ToyHasFreeCoins(toy));
-		Assert.Equal(DateTime.MaxValue, pm.GetNextTimerWihtFreeCoins());
+		Assert.Equal(DateTime.MaxValue, pm.GetNextTimerWithFreeCoins());
 
 		int coins = pm.GetCoins();
 		pm.GetFreeCoinsPerToy(toy);
 		Assert.Equal(coins + 5, pm.GetCoins());
 		Assert.False(pm.ToyHasFreeCoins(toy));
-		Assert.InRange((pm.GetNextTimerWihtFreeCoins() - DateTime.Now).TotalSeconds, 58, 60);
+		Assert.InRange((pm.GetNextTimerWithFreeCoins() - DateTime.Now).TotalSeconds, 58, 60);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -136,7 +136,7 @@ public class UiTests
 		pm.GrantItem("TOY_02");
 		pm.GrantItem("TOY_01");
 		Assert.Equal(new[] { "TOY_13", "TOY_01" }, pm.player.timeToGetCoinsPerToy.Keys);
-		Assert.Equal(pm.player.timeToGetCoinsPerToy["TOY_01"], pm.GetNextTimerWihtFreeCoins());
+		Assert.Equal(pm.player.timeToGetCoinsPerToy["TOY_01"], pm.GetNextTimerWithFreeCoins());
 		Toy free = ToyManager.Instance.GetToy("TOY_02");
 		Assert.False(pm.ToyHasFreeCoins(free));
 		pm.player.timeToGetCoinsPerToy["TOY_02"] = DateTime.Now.AddSeconds(-1);
