@@ -206,14 +206,14 @@ public class UiTests
 	public void Popups()
 	{
 		EngineHost.Exceptions.Clear();
-		PopupManager pm = PopupManager.Instance;
-		pm.CloseAllPopups();
+		PopupManager popupManager = PopupManager.Instance;
+		popupManager.CloseAllPopups();
 		PopupBaseController menu = Game.Popup<PopupBaseController>("PopupMenu");
 		PopupBaseController store = Game.Popup<PopupBaseController>("PopupStore");
 		PopupBaseController quit = Game.Popup<PopupBaseController>("PopupQuitGame");
 		menu.ShowPopup();
 		store.ToggleVisibility();
-		Assert.Equal(2, pm.GetOpenPopupsAmount());
+		Assert.Equal(2, popupManager.GetOpenPopupsAmount());
 		Assert.True(store.transform.Find("Panel").gameObject.activeSelf);
 
 		EngineHost.PressKey(KeyCode.Escape);
@@ -221,9 +221,9 @@ public class UiTests
 		Assert.False(store.IsVisible());
 		Assert.False(store.transform.Find("Panel").gameObject.activeSelf);
 		Assert.True(menu.IsVisible());
-		Assert.Equal(1, pm.GetOpenPopupsAmount());
+		Assert.Equal(1, popupManager.GetOpenPopupsAmount());
 		menu.HidePopup();
-		Assert.Equal(0, pm.GetOpenPopupsAmount());
+		Assert.Equal(0, popupManager.GetOpenPopupsAmount());
 
 		EngineHost.PressKey(KeyCode.Escape);
 		EngineHost.RunFrame();
@@ -234,8 +234,8 @@ public class UiTests
 
 		menu.ToggleVisibility();
 		store.ShowPopup();
-		pm.CloseAllPopups();
-		Assert.Equal(0, pm.GetOpenPopupsAmount());
+		popupManager.CloseAllPopups();
+		Assert.Equal(0, popupManager.GetOpenPopupsAmount());
 		Assert.False(menu.IsVisible() || store.IsVisible());
 		Assert.False(menu.transform.Find("Panel").gameObject.activeSelf);
 		Assert.Empty(EngineHost.Exceptions);

@@ -10,7 +10,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool activeSelf0 = true;
+		internal bool isActiveSelf = true;
 		internal SceneData sceneData;
 		internal bool isAsset, registered, dying;
 
@@ -27,14 +27,14 @@ namespace UnityEngine
 		}
 
 		public Transform transform => (Transform)components[0];
-		public bool activeSelf => activeSelf0;
-		public bool activeInHierarchy => !destroyed && !isAsset && activeSelf0 && (transform.parentT == null || transform.parentT.gameObject.activeInHierarchy);
+		public bool activeSelf => isActiveSelf;
+		public bool activeInHierarchy => !destroyed && !isAsset && isActiveSelf && (transform.parentT == null || transform.parentT.gameObject.activeInHierarchy);
 		public Scene scene => new Scene(transform.root.gameObject.sceneData);
 
 		public void SetActive(bool value)
 		{
-			if (activeSelf0 == value) return;
-			activeSelf0 = value;
+			if (isActiveSelf == value) return;
+			isActiveSelf = value;
 			EngineHost.Refresh(this);
 		}
 

@@ -49,7 +49,7 @@ namespace UnityEngine
 		static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
 		{
 			var go = new GameObject(source.name, false);
-			go.activeSelf0 = source.activeSelf0;
+			go.isActiveSelf = source.isActiveSelf;
 			map[source] = go;
 			var t = (Transform)source.transform.MemberwiseClone();
 			t.ResetClone(go);

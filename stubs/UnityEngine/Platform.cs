@@ -40,15 +40,15 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		static string dataPath;
+		static string persistentPath;
 		/// Defaults to a folder under the system temp folder; the host may point it elsewhere (PlayerPrefs follow it).
 		public static string persistentDataPath
 		{
-			get => dataPath ?? (persistentDataPath = Path.Combine(Path.GetTempPath(), "unity-stand-in-data"));
+			get => persistentPath ?? (persistentDataPath = Path.Combine(Path.GetTempPath(), "unity-stand-in-data"));
 			set
 			{
-				dataPath = Path.GetFullPath(value);
-				Directory.CreateDirectory(dataPath);
+				persistentPath = Path.GetFullPath(value);
+				Directory.CreateDirectory(persistentPath);
 			}
 		}
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
