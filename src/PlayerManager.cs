@@ -1088,8 +1088,7 @@ public class PlayerManager : Singleton<PlayerManager>
 		var pendingToysAmountToRate = int.Parse(configRateUs.value);
 		// Shows the prompt at every multiple of the configured count, including when no toys are
 		// collected. A configured value of 0 throws here.
-		var showPopup = GetCollectedToys().Count % pendingToysAmountToRate == 0;
-		return showPopup;
+		return GetCollectedToys().Count % pendingToysAmountToRate == 0;
     }
 
 	public void MarkProfileThatRatedUs()

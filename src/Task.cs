@@ -53,7 +53,7 @@ public class Task : BaseDAO {
 	/// <summary>
 	/// Adds to the existing map without clearing, so a second call duplicates each group's tasks.
 	/// </summary>
-	private static void TasksPerGroup(){
+	private static void FetchTasksPerGroup(){
 		List<Task> allTasks = Task.Create (DAO.GetAllFromCategoryNameList ("Tasks", "Task"));
 		foreach (Task task in allTasks) {
 			if (!tasksPerGroup.ContainsKey(task.taskGroup)){
@@ -67,7 +67,7 @@ public class Task : BaseDAO {
 	/// Must run before GetTaskByGroup, which has no lazy fill and returns null until then.
 	/// </summary>
 	public static void Prefetch() {
-		TasksPerGroup();
+		FetchTasksPerGroup();
 	}
 
 	/// <summary>
